@@ -60,7 +60,7 @@ namespace Cyotek.Slicr.CommandLine
         }
         else
         {
-          _session.Execute();
+          _session.Run();
 
           this.WriteErrors();
         }

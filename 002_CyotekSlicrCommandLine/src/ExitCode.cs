@@ -1,0 +1,13 @@
+namespace Cyotek.Slicr.CommandLine
+{
+  internal enum ExitCode
+  {
+    Success,
+    InvalidParameter,
+    FileNotFound,
+    InvalidImage,
+    InvalidProject,
+    NothingToProcess,
+    Exception
+  }
+}
