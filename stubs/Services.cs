@@ -11,7 +11,7 @@ namespace Cyotek.ApplicationServices
     Windows
   }
 
-  public class ServiceManager
+  public partial class ServiceManager
   {
     private readonly Dictionary<Type, object> _services = new Dictionary<Type, object>();
 

@@ -1,10 +1,13 @@
 // Stand-in for the maker's settings library: named string values kept under a settings key.
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
+using System.Windows.Forms;
 using Microsoft.Win32;
 
 namespace Cyotek
@@ -55,6 +58,28 @@ namespace Cyotek.ApplicationServices
   /// <summary>Base of the application settings: every public read/write property is one value of <see cref="SettingsKey.DefaultSettings"/>.</summary>
   public class AppSettings
   {
+    public List<string> RecentFiles { get; set; } = new List<string>();
+
+    public ExternalToolsCollection ExternalTools { get; set; }
+
+    public string Theme { get; set; } = "Light";
+
+    public bool ShowStatusBar { get; set; } = true;
+
+    public bool ReopenLastFile { get; set; }
+
+    public bool CreateBackups { get; set; }
+
+    public Font Font { get; set; }
+
+    public bool PlaySounds { get; set; } = true;
+
+    public bool CheckForUpdates { get; set; }
+
+    public Rectangle WindowBounds { get; set; }
+
+    public FormWindowState WindowState { get; set; }
+
     private PropertyInfo[] Properties => this.GetType().GetProperties().Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0).ToArray();
 
     public virtual void Load()

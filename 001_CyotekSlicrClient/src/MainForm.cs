@@ -613,7 +613,7 @@ namespace Cyotek.Slicr.Client
         isSliceProject = SlicrProject.IsValidProject(fileName);
         // A file that parses as a project is never treated as an image; the image check only runs
         // when the project check fails.
-        isImage = !isSliceProject && ImageHelpers.IsValidImage(fileName);
+        isImage = !isSliceProject && Cyotek.Drawing.Imaging.ImageFile.IsValidImage(fileName);
         isValid = isSliceProject || isImage;
 
         if (isValid)
