@@ -29,24 +29,4 @@ namespace Cyotek.Slicr.ApplicationServices
 
     Slice SelectedSlice { get; set; }
   }
-
-  public class TemplateEventArgs : EventArgs
-  {
-    public TemplateEventArgs(Template template) => this.Template = template;
-
-    public Template Template { get; }
-  }
-
-  public class TemplateRunner : IDisposable
-  {
-    public static TemplateRunner Instance { get; } = new TemplateRunner();
-
-    public event EventHandler<TemplateEventArgs> CompilingTemplate;
-
-    public event EventHandler<TemplateEventArgs> CompiledTemplate;
-
-    public void Dispose()
-    {
-    }
-  }
 }

@@ -1,4 +1,8 @@
+using System.IO;
+using System.Windows.Forms;
 using Cyotek.ApplicationServices.Commands;
+using Cyotek.ApplicationServices.Windows.Forms.Commands;
+using Cyotek.Slicr.ApplicationServices.Views;
 
 namespace Cyotek.Slicr.ApplicationServices.Commands
 {
@@ -8,6 +12,17 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
 
     public override void Execute(CommandSource source)
     {
+      using (OpenFileDialog dialog = new OpenFileDialog { Filter = FileFormat.GetOpenFilter<Cyotek.Drawing.Imaging.ImageFileFormat>() })
+      using (AutoSliceDialog wizard = new AutoSliceDialog(false))
+      {
+        if (App.ConfirmCloseFile() && dialog.ShowDialog() == DialogResult.OK && wizard.ShowDialog() == DialogResult.OK)
+        {
+          SlicrProject project = new SlicrProject();
+          project.LoadImage(dialog.FileName);
+          wizard.Apply(project);
+          App.ActiveProject = project;
+        }
+      }
     }
   }
 
@@ -15,8 +30,22 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
   {
     public SliceImageCommand() => this.Text = "Slice &Image";
 
+    public override void UpdateState() => this.Enabled = Project?.Image != null;
+
+    /// <summary>Asks for the slice file when the project has none yet, as a new project's options are empty.</summary>
     public override void Execute(CommandSource source)
     {
+      if (string.IsNullOrEmpty(Project.OutputOptions.FileName))
+      {
+        Project.OutputOptions.FileName = SaveSelectedSliceCommand.AskFileName();
+        Project.OnChanged();
+      }
+
+      if (Project.OutputOptions.FileName != null)
+      {
+        Project.ExportSlices();
+        TemplateRunner.Instance.Run(Project);
+      }
     }
   }
 
@@ -24,8 +53,17 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
   {
     public AddSlicesWizardCommand() => this.Text = "&Add Slices...";
 
+    public override void UpdateState() => this.Enabled = Project?.Image != null;
+
     public override void Execute(CommandSource source)
     {
+      using (AutoSliceDialog wizard = new AutoSliceDialog(true))
+      {
+        if (wizard.ShowDialog() == DialogResult.OK)
+        {
+          wizard.Apply(Project);
+        }
+      }
     }
   }
 
@@ -33,44 +71,44 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
   {
     public SaveSelectedSliceCommand() => this.Text = "&Save Slice...";
 
+    public override void UpdateState() => this.Enabled = App.SelectedSlice != null;
+
+    public static string AskFileName()
+    {
+      using (SaveFileDialog dialog = new SaveFileDialog { Filter = "PNG Files|*.png|JPG Files|*.jpg|GIF Files|*.gif|BMP Files|*.bmp", DefaultExt = "png" })
+      {
+        return dialog.ShowDialog() == DialogResult.OK ? dialog.FileName : null;
+      }
+    }
+
     public override void Execute(CommandSource source)
     {
+      string fileName = AskFileName();
+
+      if (fileName != null)
+      {
+        Project.ExportSlice(App.SelectedSlice, new OutputOptions { FileName = fileName, ImageFormat = FileFormat.GetFormatFromExtension(Path.GetExtension(fileName), SliceImageFormat.Png) });
+      }
     }
   }
 
-  public class ViewTemplateEditorCommand : SlicrCommand
+  public class ViewTemplateEditorCommand : ViewCommand<TemplateEditorView>
   {
     public ViewTemplateEditorCommand() => this.Text = "&Template Editor";
-
-    public override void Execute(CommandSource source)
-    {
-    }
   }
 
-  public class ViewProjectPropertiesCommand : SlicrCommand
+  public class ViewProjectPropertiesCommand : ViewCommand<ProjectPropertiesView>
   {
     public ViewProjectPropertiesCommand() => this.Text = "Project &Properties";
-
-    public override void Execute(CommandSource source)
-    {
-    }
   }
 
-  public class ViewCustomFieldsCommand : SlicrCommand
+  public class ViewCustomFieldsCommand : ViewCommand<CustomFieldsView>
   {
     public ViewCustomFieldsCommand() => this.Text = "&Custom Fields";
-
-    public override void Execute(CommandSource source)
-    {
-    }
   }
 
-  public class ViewProjectCommentsCommand : SlicrCommand
+  public class ViewProjectCommentsCommand : ViewCommand<ProjectCommentsView>
   {
     public ViewProjectCommentsCommand() => this.Text = "C&omments";
-
-    public override void Execute(CommandSource source)
-    {
-    }
   }
 }

@@ -1,33 +1,169 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using Cyotek.ApplicationServices;
 
 namespace Cyotek.Slicr.ApplicationServices.Views
 {
-  public class TemplateEditorView : UserControl, IViewer
+  /// <summary>A view of the active project: shows it again whenever the project changes.</summary>
+  public abstract class SlicrView : UserControl, IViewer
   {
-    public TemplateEditorView() => (this.Name, this.Text) = (nameof(TemplateEditorView), "Templates");
+    protected SlicrView(string text, ViewerType type)
+    {
+      (this.Name, this.Text, this.Type) = (this.GetType().Name, text, type);
+      App.ActiveProjectChanged += (sender, e) => this.Bind();
+    }
 
-    public ViewerType Type => ViewerType.Document;
+    public ViewerType Type { get; }
+
+    protected static ISlicrApplication App => (ISlicrApplication)ServiceManager.Current.Application;
+
+    protected static SlicrProject Project => App.ActiveProject;
+
+    protected abstract void Bind();
   }
 
-  public class ProjectPropertiesView : UserControl, IViewer
+  public class TemplateEditorView : SlicrView
   {
-    public ProjectPropertiesView() => (this.Name, this.Text) = (nameof(ProjectPropertiesView), "Properties");
+    private static readonly string[] _fields = { nameof(Template.Name), nameof(Template.FileName), nameof(Template.Header), nameof(Template.Item), nameof(Template.Footer) };
 
-    public ViewerType Type => ViewerType.Explorer;
+    public readonly ListBox List = new ListBox { Dock = DockStyle.Fill, DisplayMember = nameof(Template.Name), IntegralHeight = false };
+
+    public readonly Button AddButton = new Button { Text = "Add", Dock = DockStyle.Bottom }, RemoveButton = new Button { Text = "Remove", Dock = DockStyle.Bottom };
+
+    public readonly TextBox[] Boxes;
+
+    private bool _loading;
+
+    public TemplateEditorView()
+      : base("Templates", ViewerType.Document)
+    {
+      TableLayoutPanel table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2 };
+      Panel side = new Panel { Dock = DockStyle.Left, Width = 160 };
+
+      this.Boxes = _fields.Select((field, i) => new TextBox { Dock = DockStyle.Fill, Multiline = i > 1, ScrollBars = ScrollBars.Both, AcceptsTab = i > 1 }).ToArray();
+
+      for (int i = 0; i < _fields.Length; i++)
+      {
+        int index = i;
+        table.RowStyles.Add(i > 1 ? new RowStyle(SizeType.Percent, 33) : new RowStyle());
+        table.Controls.Add(new Label { Text = _fields[i], AutoSize = true });
+        table.Controls.Add(this.Boxes[i]);
+        this.Boxes[i].TextChanged += (sender, e) => this.Edit(index);
+      }
+
+      side.Controls.AddRange(new Control[] { this.List, this.AddButton, this.RemoveButton });
+      this.Controls.AddRange(new Control[] { table, side });
+      this.List.SelectedIndexChanged += (sender, e) => this.ShowTemplate(this.List.SelectedItem as Template);
+      this.AddButton.Click += (sender, e) => this.Add();
+      this.RemoveButton.Click += (sender, e) => this.Remove();
+      this.Bind();
+    }
+
+    protected override void Bind()
+    {
+      this.List.Items.Clear();
+      this.List.Items.AddRange(Project?.Templates.ToArray() ?? new object[0]);
+      this.Enabled = Project != null;
+      this.ShowTemplate(null);
+    }
+
+    private void ShowTemplate(Template template)
+    {
+      _loading = true;
+
+      for (int i = 0; i < _fields.Length; i++)
+      {
+        this.Boxes[i].Text = (string)typeof(Template).GetProperty(_fields[i]).GetValue(template ?? new Template());
+        this.Boxes[i].Enabled = template != null;
+      }
+
+      _loading = false;
+    }
+
+    private void Edit(int index)
+    {
+      if (!_loading)
+      {
+        typeof(Template).GetProperty(_fields[index]).SetValue(this.List.SelectedItem, this.Boxes[index].Text);
+        this.List.Invalidate();
+        Project.OnChanged();
+      }
+    }
+
+    private void Add()
+    {
+      Template template = new Template { Name = "Template" + (Project.Templates.Count + 1), FileName = "template" + (Project.Templates.Count + 1) + ".txt" };
+
+      Project.Templates.Add(template);
+      this.List.SelectedIndex = this.List.Items.Add(template);
+      Project.OnChanged();
+    }
+
+    private void Remove()
+    {
+      if (this.List.SelectedItem is Template template)
+      {
+        Project.Templates.Remove(template);
+        this.List.Items.Remove(template);
+        this.ShowTemplate(null);
+        Project.OnChanged();
+      }
+    }
   }
 
-  public class CustomFieldsView : UserControl, IViewer
+  public class ProjectPropertiesView : SlicrView
   {
-    public CustomFieldsView() => (this.Name, this.Text) = (nameof(CustomFieldsView), "Custom Fields");
+    public readonly PropertyGrid Grid = new PropertyGrid { Dock = DockStyle.Fill };
 
-    public ViewerType Type => ViewerType.Explorer;
+    static ProjectPropertiesView() => TypeDescriptor.AddAttributes(typeof(OutputOptions), new TypeConverterAttribute(typeof(ExpandableObjectConverter)));
+
+    public ProjectPropertiesView()
+      : base("Properties", ViewerType.Explorer)
+    {
+      this.Controls.Add(this.Grid);
+      this.Grid.PropertyValueChanged += (sender, e) => Project.OnChanged();
+      App.SelectedSegmentChanged += (sender, e) => this.Bind();
+      App.SelectedSliceChanged += (sender, e) => this.Bind();
+    }
+
+    protected override void Bind() => this.Grid.SelectedObject = (object)App.SelectedSegment ?? (object)App.SelectedSlice ?? Project;
   }
 
-  public class ProjectCommentsView : UserControl, IViewer
+  public class CustomFieldsView : SlicrView
   {
-    public ProjectCommentsView() => (this.Name, this.Text) = (nameof(ProjectCommentsView), "Comments");
+    public readonly DataGridView Grid = new DataGridView { Dock = DockStyle.Fill, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill };
 
-    public ViewerType Type => ViewerType.Explorer;
+    public CustomFieldsView()
+      : base("Custom Fields", ViewerType.Explorer)
+    {
+      this.Controls.Add(this.Grid);
+      this.Grid.CellValueChanged += (sender, e) => Project.OnChanged();
+      this.Grid.UserDeletedRow += (sender, e) => Project.OnChanged();
+    }
+
+    protected override void Bind() => this.Grid.DataSource = Project == null ? null : new BindingSource { DataSource = Project.CustomFields };
+  }
+
+  public class ProjectCommentsView : SlicrView
+  {
+    public readonly TextBox Box = new TextBox { Dock = DockStyle.Fill, Multiline = true, ScrollBars = ScrollBars.Vertical, Enabled = false };
+
+    public ProjectCommentsView()
+      : base("Comments", ViewerType.Explorer)
+    {
+      this.Controls.Add(this.Box);
+      this.Box.TextChanged += (sender, e) =>
+      {
+        if (Project != null && (Project.Comments ?? string.Empty) != this.Box.Text)
+        {
+          Project.Comments = this.Box.Text;
+          Project.OnChanged();
+        }
+      };
+    }
+
+    protected override void Bind() => (this.Box.Text, this.Box.Enabled) = (Project?.Comments, Project != null);
   }
 }
