@@ -212,7 +212,11 @@ namespace Cyotek.Slicr.ApplicationServices
       }
 
       this.FileName = Path.GetFullPath(fileName);
-      this.LoadImage(Path.Combine(Path.GetDirectoryName(this.FileName), project.ImageFileName));
+      if (project.ImageFileName != null)
+      {
+        this.LoadImage(Path.Combine(Path.GetDirectoryName(this.FileName), project.ImageFileName));
+      }
+
       this.IsDirty = false;
     }
 
@@ -238,10 +242,10 @@ namespace Cyotek.Slicr.ApplicationServices
       string imageFileName = this.ImageFileName;
 
       this.FileName = Path.GetFullPath(fileName);
-      this.ImageFileName = Uri.UnescapeDataString(new Uri(this.FileName).MakeRelativeUri(new Uri(imageFileName)).ToString()).Replace('/', Path.DirectorySeparatorChar);
+      this.ImageFileName = imageFileName == null ? null : Uri.UnescapeDataString(new Uri(this.FileName).MakeRelativeUri(new Uri(imageFileName)).ToString()).Replace('/', Path.DirectorySeparatorChar);
 
       using (Stream file = File.Create(this.FileName))
-      using (Stream stream = string.Equals(Path.GetExtension(fileName), ".slicrz", StringComparison.OrdinalIgnoreCase) ? new GZipStream(file, CompressionMode.Compress) : file)
+      using (Stream stream = string.Equals(Path.GetExtension(fileName), SlicrStrings.CompressedExtension, StringComparison.OrdinalIgnoreCase) ? new GZipStream(file, CompressionMode.Compress) : file)
       {
         _serializer.Serialize(stream, this);
       }

@@ -125,7 +125,7 @@ namespace Cyotek.ApplicationServices.Windows.Forms
 
     public bool NewFile() => this.NewFileCore();
 
-    public OpenFileResult OpenFile(string fileName)
+    OpenFileResult IApplication.OpenFile(string fileName)
     {
       OpenFileResult result = this.OpenFileCore(fileName);
 
@@ -251,7 +251,7 @@ namespace Cyotek.ApplicationServices.Windows.Forms
 
       if (settings.ReopenLastFile && settings.RecentFiles.Count != 0 && File.Exists(settings.RecentFiles[0]))
       {
-        this.OpenFile(settings.RecentFiles[0]);
+        this.Application.OpenFile(settings.RecentFiles[0]);
       }
     }
 
