@@ -241,9 +241,8 @@ namespace Cyotek.ApplicationServices
     public IToolbar Add(string name, string description = null)
     {
       ToolStripPanel panel = _panel();
-      ToolStrip strip = new ToolStrip { Name = name, Text = description ?? name };
-      // each new toolbar goes after the last one on the top row
-      panel.Join(strip, panel.Controls.Cast<Control>().Select(c => c.Right).DefaultIfEmpty(0).Max(), 0);
+      ToolStrip strip = new ToolStrip { Name = name, Text = description ?? name, Stretch = true };
+      panel.Join(strip, panel.Rows.Length);
       return new CommandToolbar(strip);
     }
   }

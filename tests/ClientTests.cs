@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Cyotek.ApplicationServices;
 using Cyotek.ApplicationServices.Commands;
@@ -42,6 +43,8 @@ namespace SlicrTests
 
     private static System.Collections.Generic.IEnumerable<Control> ApplicationFormControls(Form form) => Cyotek.ApplicationServices.Windows.Forms.ApplicationForm.AllControls(form);
 
+    private static Cyotek.Windows.Forms.SplitContainer Split(Form form) => ApplicationFormControls(form).OfType<Cyotek.Windows.Forms.SplitContainer>().Single();
+
     [Fact]
     public void NewOpenSaveAndRecentFiles()
     {
@@ -59,7 +62,7 @@ namespace SlicrTests
         ClientHarness.Answer(DialogResult.OK);
         Assert.Equal(OpenFileResult.Cancelled, ((IApplication)form).OpenFile(typeof(ClientTests).Assembly.Location));
         ClientHarness.Execute<NewFileCommand>();
-        Assert.Equal(OpenFileResult.Success, ((IApplication)form).OpenFile(project));
+        typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { project }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
         Assert.Equal(image, form.ActiveProject.ImageFileName);
         Assert.Equal(new[] { project, image }, ServiceManager.Current.Settings.RecentFiles.Take(2));
       });
@@ -93,10 +96,18 @@ namespace SlicrTests
       ClientHarness.Run(form =>
       {
         ClientHarness.Execute<StatusBarToggleCommand>();
+        Split(form).SplitterDistance = 200;
+        Split(form).IsCollapsed = true;
         ClientHarness.Execute<ExitCommand>();
         Assert.True(form.IsDisposed);
       });
-      ClientHarness.Run(form => Assert.False(form.StatusStrip.Visible), false);
+      ClientHarness.Run(form =>
+      {
+        Assert.False(form.StatusStrip.Visible);
+        Assert.True(Split(form).IsCollapsed);
+        Split(form).IsCollapsed = false;
+        Assert.Equal(200, Split(form).SplitterDistance);
+      }, false);
     }
   }
 }
