@@ -23,7 +23,6 @@ namespace Cyotek.Slicr.ApplicationServices
 
     public event EventHandler<TemplateEventArgs> CompiledTemplate;
 
-    /// <summary>Writes each template's header, its item once per enabled slice, and its footer, beside the project.</summary>
     public void Run(SlicrProject project)
     {
       Dictionary<string, string> values = new Dictionary<string, string>();

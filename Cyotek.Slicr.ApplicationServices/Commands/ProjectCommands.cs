@@ -32,7 +32,7 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
 
     public override void UpdateState() => this.Enabled = Project?.Image != null;
 
-    /// <summary>Asks for the slice file when the project has none yet, as a new project's options are empty.</summary>
+    // a new project has no slice file yet: ask for it
     public override void Execute(CommandSource source)
     {
       if (string.IsNullOrEmpty(Project.OutputOptions.FileName))

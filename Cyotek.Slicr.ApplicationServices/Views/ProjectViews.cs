@@ -6,7 +6,6 @@ using Cyotek.ApplicationServices;
 
 namespace Cyotek.Slicr.ApplicationServices.Views
 {
-  /// <summary>A view of the active project: shows it again whenever the project changes.</summary>
   public abstract class SlicrView : UserControl, IViewer
   {
     protected SlicrView(string text, ViewerType type)
@@ -28,7 +27,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
   {
     private static readonly string[] _fields = { nameof(Template.Name), nameof(Template.FileName), nameof(Template.Header), nameof(Template.Item), nameof(Template.Footer) };
 
-    public readonly ListBox List = new ListBox { Dock = DockStyle.Fill, DisplayMember = nameof(Template.Name), IntegralHeight = false };
+    public readonly ListBox List = new ListBox { Dock = DockStyle.Fill, DisplayMember = nameof(Template.Name) };
 
     public readonly Button AddButton = new Button { Text = "Add", Dock = DockStyle.Bottom }, RemoveButton = new Button { Text = "Remove", Dock = DockStyle.Bottom };
 
@@ -42,7 +41,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
       TableLayoutPanel table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2 };
       Panel side = new Panel { Dock = DockStyle.Left, Width = 160 };
 
-      this.Boxes = _fields.Select((field, i) => new TextBox { Dock = DockStyle.Fill, Multiline = i > 1, ScrollBars = ScrollBars.Both, AcceptsTab = i > 1 }).ToArray();
+      this.Boxes = _fields.Select((field, i) => new TextBox { Dock = DockStyle.Fill, Multiline = i > 1, ScrollBars = ScrollBars.Both }).ToArray();
 
       for (int i = 0; i < _fields.Length; i++)
       {
@@ -135,15 +134,34 @@ namespace Cyotek.Slicr.ApplicationServices.Views
   {
     public readonly DataGridView Grid = new DataGridView { Dock = DockStyle.Fill, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill };
 
+    private bool _loading;
+
     public CustomFieldsView()
       : base("Custom Fields", ViewerType.Explorer)
     {
+      this.Grid.Columns.Add(nameof(CustomField.Name), nameof(CustomField.Name));
+      this.Grid.Columns.Add(nameof(CustomField.Value), nameof(CustomField.Value));
       this.Controls.Add(this.Grid);
-      this.Grid.CellValueChanged += (sender, e) => Project.OnChanged();
-      this.Grid.UserDeletedRow += (sender, e) => Project.OnChanged();
+      this.Grid.CellValueChanged += (sender, e) => this.Store();
+      this.Grid.UserDeletedRow += (sender, e) => this.Store();
     }
 
-    protected override void Bind() => this.Grid.DataSource = Project == null ? null : new BindingSource { DataSource = Project.CustomFields };
+    protected override void Bind()
+    {
+      _loading = true;
+      this.Grid.Rows.Clear();
+      Project?.CustomFields.ForEach(field => this.Grid.Rows.Add(field.Name, field.Value));
+      (this.Grid.Enabled, _loading) = (Project != null, false);
+    }
+
+    private void Store()
+    {
+      if (!_loading)
+      {
+        Project.CustomFields = this.Grid.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow).Select(row => new CustomField { Name = row.Cells[0].Value as string, Value = row.Cells[1].Value as string }).ToList();
+        Project.OnChanged();
+      }
+    }
   }
 
   public class ProjectCommentsView : SlicrView
