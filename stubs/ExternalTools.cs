@@ -1,9 +1,12 @@
 // Stand-in for the maker's external tools support: tool definitions and token replacement.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using System.Xml.Serialization;
+using Cyotek.Windows.Forms;
 
 namespace Cyotek.ApplicationServices
 {
@@ -16,6 +19,10 @@ namespace Cyotek.ApplicationServices
     public string Arguments { get; set; }
 
     public string InitialDirectory { get; set; }
+
+    public ExternalTool Clone() => (ExternalTool)this.MemberwiseClone();
+
+    public override string ToString() => this.Title;
   }
 
   public class ExternalToolsCollection : List<ExternalTool>
@@ -28,6 +35,19 @@ namespace Cyotek.ApplicationServices
 
     [XmlIgnore]
     public Func<string, string> ProcessCommandLineFunction { get; set; }
+
+    /// <summary>Starts <paramref name="tool"/> with its arguments and folder passed through <see cref="ProcessCommandLineFunction"/>.</summary>
+    public void Run(ExternalTool tool)
+    {
+      try
+      {
+        Process.Start(new ProcessStartInfo(tool.Command, this.ProcessCommandLineFunction(tool.Arguments)) { WorkingDirectory = this.ProcessCommandLineFunction(tool.InitialDirectory), UseShellExecute = false });
+      }
+      catch (Exception ex)
+      {
+        MessageWindow.Show($"Cannot start {tool.Title}: {ex.Message}", tool.Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+      }
+    }
 
     public static void AddDefaultVariables(IDictionary<string, string> values)
     {

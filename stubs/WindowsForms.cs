@@ -1,6 +1,7 @@
 // Stand-in for the maker's Windows Forms controls library.
 using System;
 using System.Linq;
+using System.Media;
 using System.Windows.Forms;
 
 namespace Cyotek.Windows.Forms
@@ -19,7 +20,15 @@ namespace Cyotek.Windows.Forms
 
   public static class MessageWindow
   {
-    public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) => MessageBox.Show(text, caption, buttons, icon);
+    public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+    {
+      if (ApplicationServices.ServiceManager.Current?.Settings?.PlaySounds == true)
+      {
+        new[] { SystemSounds.Beep, SystemSounds.Hand, SystemSounds.Question, SystemSounds.Exclamation, SystemSounds.Asterisk }[(int)icon / 16].Play();
+      }
+
+      return MessageBox.Show(text, caption, buttons, icon);
+    }
   }
 
   public static class ControlExtensions
