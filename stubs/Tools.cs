@@ -34,16 +34,20 @@ namespace Cyotek.ApplicationServices
 
         ServiceManager.Current.Settings.Theme = value.Name;
         ToolStripManager.Renderer = value.IsDark ? new DarkRenderer() : new ToolStripProfessionalRenderer();
+        Color back = value.IsDark ? Back : Color.Empty, fore = value.IsDark ? Color.Gainsboro : Color.Empty;
+
         foreach (Control control in ApplicationForm.AllControls(form).Append(form).Where(c => value.IsDark || c.BackColor == Back))
         {
-          (control.BackColor, control.ForeColor) = value.IsDark ? (Back, Color.Gainsboro) : (Color.Empty, Color.Empty);
+          (control.BackColor, control.ForeColor) = (back, fore);
+          // the tool strips hide the control's colours with their own
+          if (control is ToolStrip strip) (strip.BackColor, strip.ForeColor, strip.Renderer) = (back, fore, ToolStripManager.Renderer);
         }
       }
     }
 
     private class DarkRenderer : ToolStripProfessionalRenderer
     {
-      protected override void OnRenderToolStripBackground(ToolStripRenderEventArgs e) => e.Graphics.Clear(e.BackColor);
+      protected override void OnRenderToolStripBackground(ToolStripRenderEventArgs e) => e.Graphics.Clear(e.ToolStrip.BackColor);
 
       protected override void OnRenderToolStripPanelBackground(ToolStripPanelRenderEventArgs e)
       {
@@ -61,7 +65,7 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
     /// <summary>Shows <paramref name="content"/> filling a dialog with OK and Cancel buttons.</summary>
     public static DialogResult Show(string title, Control content)
     {
-      using (Dialog dialog = new Dialog { Text = title, ClientSize = new Size(480, 360) })
+      using (Dialog dialog = new Dialog { Text = title, ClientSize = new Size(560, 360) })
       {
         Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
         Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
@@ -122,7 +126,7 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
       list.Items.AddRange(tools.Select(t => t.Clone()).ToArray());
       foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(typeof(ExternalTool)))
       {
-        TextBox box = ToolDialogs.AddRow(table, property.DisplayName, new TextBox { Width = 220 });
+        TextBox box = ToolDialogs.AddRow(table, property.DisplayName, new TextBox { Width = 200 });
         string[] tokens = property.Name == nameof(ExternalTool.Arguments) ? tools.ArgumentVariables : property.Name == nameof(ExternalTool.InitialDirectory) ? tools.InitialDirectoryVariables : new string[0];
         ComboBox combo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 100, Visible = tokens.Length != 0 };
 
@@ -172,6 +176,7 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
         {
           TableLayoutPanel table = ToolDialogs.Table(2);
 
+          (table.Dock, table.Location) = (DockStyle.None, new Point(6, 20));
           panel.Controls.Add(new GroupBox { Text = group.Text, AutoSize = true, Controls = { table } });
           foreach (UiSetting setting in group.Settings)
           {
