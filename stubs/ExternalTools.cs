@@ -21,8 +21,6 @@ namespace Cyotek.ApplicationServices
     public string InitialDirectory { get; set; }
 
     public ExternalTool Clone() => (ExternalTool)this.MemberwiseClone();
-
-    public override string ToString() => this.Title;
   }
 
   public class ExternalToolsCollection : List<ExternalTool>
@@ -36,7 +34,6 @@ namespace Cyotek.ApplicationServices
     [XmlIgnore]
     public Func<string, string> ProcessCommandLineFunction { get; set; }
 
-    /// <summary>Starts <paramref name="tool"/> with its arguments and folder passed through <see cref="ProcessCommandLineFunction"/>.</summary>
     public void Run(ExternalTool tool)
     {
       try
@@ -45,7 +42,7 @@ namespace Cyotek.ApplicationServices
       }
       catch (Exception ex)
       {
-        MessageWindow.Show($"Cannot start {tool.Title}: {ex.Message}", tool.Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        MessageWindow.Show(ex.Message, tool.Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
       }
     }
 

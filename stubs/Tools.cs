@@ -31,28 +31,16 @@ namespace Cyotek.ApplicationServices
       set
       {
         Form form = (Form)ServiceManager.Current.Application;
+        bool dark = value.IsDark;
+        Color back = dark ? Back : Color.Empty, fore = dark ? Color.Gainsboro : SystemColors.ControlText;
 
         ServiceManager.Current.Settings.Theme = value.Name;
-        ToolStripManager.Renderer = value.IsDark ? new DarkRenderer() : new ToolStripProfessionalRenderer();
-        Color back = value.IsDark ? Back : Color.Empty, fore = value.IsDark ? Color.Gainsboro : Color.Empty;
-
-        foreach (Control control in ApplicationForm.AllControls(form).Append(form).Where(c => value.IsDark || c.BackColor == Back))
+        foreach (Control c in ApplicationForm.AllControls(form).Append(form).Where(c => dark || c.BackColor == Back))
         {
-          (control.BackColor, control.ForeColor) = (back, fore);
-          // the tool strips hide the control's colours with their own
-          if (control is ToolStrip strip) (strip.BackColor, strip.ForeColor, strip.Renderer) = (back, fore, ToolStripManager.Renderer);
+          (c.BackColor, c.ForeColor) = (back, fore);
+          // Mono's tool strips keep colours of their own
+          if (c is ToolStrip s) (s.BackColor, s.ForeColor, s.RenderMode) = (back, fore, dark ? ToolStripRenderMode.System : ToolStripRenderMode.ManagerRenderMode);
         }
-      }
-    }
-
-    private class DarkRenderer : ToolStripProfessionalRenderer
-    {
-      protected override void OnRenderToolStripBackground(ToolStripRenderEventArgs e) => e.Graphics.Clear(e.ToolStrip.BackColor);
-
-      protected override void OnRenderToolStripPanelBackground(ToolStripPanelRenderEventArgs e)
-      {
-        e.Graphics.Clear(e.ToolStripPanel.BackColor);
-        e.Handled = true;
       }
     }
   }
@@ -62,13 +50,12 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
 {
   public static class ToolDialogs
   {
-    /// <summary>Shows <paramref name="content"/> filling a dialog with OK and Cancel buttons.</summary>
+    /// <summary>Shows the content in a dialog with OK and Cancel.</summary>
     public static DialogResult Show(string title, Control content)
     {
       using (Dialog dialog = new Dialog { Text = title, ClientSize = new Size(560, 360) })
       {
-        Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
-        Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
+        Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK }, cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
 
         content.Dock = DockStyle.Fill;
         dialog.Controls.Add(content);
@@ -78,12 +65,20 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
       }
     }
 
-    public static TableLayoutPanel Table(int columns) => new TableLayoutPanel { ColumnCount = columns, AutoSize = true, Dock = DockStyle.Fill };
+    /// <summary>Refills the menu each time it opens.</summary>
+    public static void FillOnOpening(ToolStripMenuItem menu, Func<IEnumerable<ToolStripItem>> items)
+    {
+      menu.DropDownItems.Add(new ToolStripSeparator());
+      menu.DropDownOpening += (s, e) =>
+      {
+        menu.DropDownItems.Clear();
+        menu.DropDownItems.AddRange(items().ToArray());
+      };
+    }
 
-    /// <summary>Adds a label and <paramref name="control"/> as one row of <paramref name="table"/>.</summary>
     public static T AddRow<T>(TableLayoutPanel table, string text, T control) where T : Control
     {
-      table.Controls.Add(new Label { Text = text, AutoSize = true, Anchor = AnchorStyles.Left });
+      table.Controls.Add(new Label { Text = text, AutoSize = true });
       table.Controls.Add(control);
       return control;
     }
@@ -93,7 +88,6 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
   {
     public ThemeCommand() => this.Text = "&Theme";
 
-    /// <summary>The menu's entries choose the theme; the command itself has nothing to do.</summary>
     public override void Execute(CommandSource source)
     {
     }
@@ -119,35 +113,27 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
     public override void Execute(CommandSource source)
     {
       ExternalToolsCollection tools = ServiceManager.Current.GetService<ExternalToolsCollection>();
-      ListBox list = new ListBox { Dock = DockStyle.Left, Width = 160 };
-      TableLayoutPanel table = ToolDialogs.Table(3);
-      bool loading = false;
+      ListBox list = new ListBox { Dock = DockStyle.Left, Width = 160, DisplayMember = "Title" };
+      TableLayoutPanel table = new TableLayoutPanel { ColumnCount = 3 };
+      Button add = new Button { Text = "&Add" }, remove = new Button { Text = "&Remove" };
 
       list.Items.AddRange(tools.Select(t => t.Clone()).ToArray());
-      foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(typeof(ExternalTool)))
+      foreach (PropertyDescriptor p in TypeDescriptor.GetProperties(typeof(ExternalTool)))
       {
-        TextBox box = ToolDialogs.AddRow(table, property.DisplayName, new TextBox { Width = 200 });
-        string[] tokens = property.Name == nameof(ExternalTool.Arguments) ? tools.ArgumentVariables : property.Name == nameof(ExternalTool.InitialDirectory) ? tools.InitialDirectoryVariables : new string[0];
-        ComboBox combo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 100, Visible = tokens.Length != 0 };
+        TextBox box = ToolDialogs.AddRow(table, p.Name, new TextBox { Width = 200 });
+        ComboBox tokens = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
 
-        combo.Items.AddRange(tokens);
-        combo.SelectedIndexChanged += (s, e) => box.SelectedText = (string)combo.SelectedItem;
-        table.Controls.Add(combo);
-        list.SelectedIndexChanged += (s, e) => { loading = true; box.Text = list.SelectedItem == null ? string.Empty : (string)property.GetValue(list.SelectedItem); loading = false; };
-        box.TextChanged += (s, e) =>
-        {
-          if (!loading && list.SelectedItem != null)
-          {
-            property.SetValue(list.SelectedItem, box.Text);
-            list.Items[list.SelectedIndex] = list.SelectedItem;
-          }
-        };
+        tokens.Items.AddRange(p.Name == "Arguments" ? tools.ArgumentVariables : p.Name == "InitialDirectory" ? tools.InitialDirectoryVariables : new string[0]);
+        tokens.Visible = tokens.Items.Count != 0;
+        tokens.SelectedIndexChanged += (s, e) => box.SelectedText = (string)tokens.SelectedItem;
+        table.Controls.Add(tokens);
+        list.SelectedIndexChanged += (s, e) => box.Text = list.SelectedItem == null ? "" : (string)p.GetValue(list.SelectedItem);
+        box.TextChanged += (s, e) => { if (list.SelectedItem != null) { p.SetValue(list.SelectedItem, box.Text); list.Items[list.SelectedIndex] = list.SelectedItem; } };
       }
 
-      table.Controls.Add(new Button { Text = "&Add" });
-      table.Controls.Add(new Button { Text = "&Remove" });
-      table.Controls[table.Controls.Count - 2].Click += (s, e) => list.SelectedIndex = list.Items.Add(new ExternalTool { Title = "New Tool" });
-      table.Controls[table.Controls.Count - 1].Click += (s, e) => list.Items.Remove(list.SelectedItem);
+      add.Click += (s, e) => list.SelectedIndex = list.Items.Add(new ExternalTool { Title = "New Tool" });
+      remove.Click += (s, e) => list.Items.Remove(list.SelectedItem);
+      table.Controls.AddRange(new[] { add, remove });
       if (ToolDialogs.Show("External Tools", new Panel { Controls = { table, list } }) == DialogResult.OK)
       {
         tools.Clear();
@@ -169,56 +155,25 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
 
       foreach (UiSettingGroupPage page in ServiceManager.Current.GetService<UiSettingGroupPageCollection>())
       {
-        FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, AutoScroll = true };
+        FlowLayoutPanel panel = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, Dock = DockStyle.Fill };
 
         tabs.TabPages.Add(new TabPage(page.Text) { Controls = { panel } });
         foreach (UiSettingGroup group in page.Groups)
         {
-          TableLayoutPanel table = ToolDialogs.Table(2);
+          TableLayoutPanel table = new TableLayoutPanel { ColumnCount = 2, AutoSize = true, Location = new Point(6, 20) };
 
-          (table.Dock, table.Location) = (DockStyle.None, new Point(6, 20));
           panel.Controls.Add(new GroupBox { Text = group.Text, AutoSize = true, Controls = { table } });
           foreach (UiSetting setting in group.Settings)
           {
-            PropertyDescriptor property = TypeDescriptor.GetProperties(settings)[setting.Name];
-            object value = property.GetValue(settings);
-            Func<object> read;
+            PropertyDescriptor p = TypeDescriptor.GetProperties(settings)[setting.Name];
+            object value = p.GetValue(settings);
+            // colours and fonts are edited as text through their type converter
+            Control c = setting is BooleanUiSetting ? new CheckBox { Text = setting.Text, AutoSize = true, Checked = (bool)value }
+              : setting is IntegerUiSetting i ? new NumericUpDown { Minimum = i.Minimum, Maximum = i.Maximum, Value = Math.Min(i.Maximum, Math.Max(i.Minimum, (int)value)) }
+              : (Control)new TextBox { Width = 200, Text = p.Converter.ConvertToInvariantString(value) };
 
-            if (setting is BooleanUiSetting)
-            {
-              CheckBox check = new CheckBox { Text = setting.Text, AutoSize = true, Checked = (bool)value };
-
-              table.Controls.Add(check);
-              table.SetColumnSpan(check, 2);
-              read = () => check.Checked;
-            }
-            else if (setting is IntegerUiSetting integer)
-            {
-              NumericUpDown number = ToolDialogs.AddRow(table, setting.Text, new NumericUpDown { Minimum = integer.Minimum, Maximum = integer.Maximum, Value = Math.Min(integer.Maximum, Math.Max(integer.Minimum, (int)value)) });
-
-              read = () => (int)number.Value;
-            }
-            else
-            {
-              Button button = ToolDialogs.AddRow(table, setting.Text, new Button { AutoSize = true });
-              Action<object> show = v => (button.Tag, button.Text) = (v, property.Converter.ConvertToString(v));
-
-              show(value);
-              button.Click += (s, e) =>
-              {
-                using (ColorDialog colors = new ColorDialog { Color = button.Tag as Color? ?? Color.Empty })
-                using (FontDialog fonts = new FontDialog { Font = button.Tag as Font ?? form.Font })
-                {
-                  if ((setting is ColorUiSetting ? (CommonDialog)colors : fonts).ShowDialog() == DialogResult.OK)
-                  {
-                    show(setting is ColorUiSetting ? (object)colors.Color : fonts.Font);
-                  }
-                }
-              };
-              read = () => button.Tag;
-            }
-
-            save.Add(() => property.SetValue(settings, read()));
+            ToolDialogs.AddRow(table, c is CheckBox ? "" : setting.Text, c);
+            save.Add(() => p.SetValue(settings, c is CheckBox b ? b.Checked : c is NumericUpDown n ? (int)n.Value : p.Converter.IsValid(c.Text) ? p.Converter.ConvertFromInvariantString(c.Text) : value));
           }
         }
       }
@@ -232,41 +187,22 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
     }
   }
 
-  /// <summary>A submenu whose entries are made each time it opens.</summary>
-  public abstract class DynamicToolStripMenuItem : ToolStripMenuItem
+  public class ThemeCommandToolStripMenuItem : ToolStripMenuItem
   {
-    protected DynamicToolStripMenuItem()
-    {
-      this.DropDownItems.Add(new ToolStripSeparator());
-      this.DropDownOpening += (s, e) =>
-      {
-        this.DropDownItems.Clear();
-        this.DropDownItems.AddRange(this.CreateItems().ToArray());
-      };
-    }
-
-    protected abstract IEnumerable<ToolStripItem> CreateItems();
-  }
-
-  public class ThemeCommandToolStripMenuItem : DynamicToolStripMenuItem
-  {
-    protected override IEnumerable<ToolStripItem> CreateItems()
+    public ThemeCommandToolStripMenuItem() => ToolDialogs.FillOnOpening(this, () =>
     {
       IThemeManager themes = ServiceManager.Current.ThemeManager;
 
       return themes.Themes.Select(t => new ToolStripMenuItem(t.Name, null, (s, e) => themes.ActiveTheme = t) { Checked = t == themes.ActiveTheme });
-    }
+    });
   }
 
-  public class ExternalToolCommandToolStripMenuItem : DynamicToolStripMenuItem
+  public class ExternalToolCommandToolStripMenuItem : ToolStripMenuItem
   {
-    public ExternalToolCommandToolStripMenuItem() => this.Text = "External &Tools";
-
-    protected override IEnumerable<ToolStripItem> CreateItems()
+    public ExternalToolCommandToolStripMenuItem()
     {
-      ExternalToolsCollection tools = ServiceManager.Current.GetService<ExternalToolsCollection>();
-
-      return tools.Select(t => new ToolStripMenuItem(t.Title, null, (s, e) => tools.Run(t)));
+      this.Text = "External &Tools";
+      ToolDialogs.FillOnOpening(this, () => ServiceManager.Current.Settings.ExternalTools.Select(t => new ToolStripMenuItem(t.Title, null, (s, e) => ServiceManager.Current.Settings.ExternalTools.Run(t))));
     }
   }
 }

@@ -24,7 +24,7 @@ namespace Cyotek.Windows.Forms
     {
       if (ApplicationServices.ServiceManager.Current?.Settings?.PlaySounds == true)
       {
-        new[] { SystemSounds.Beep, SystemSounds.Hand, SystemSounds.Question, SystemSounds.Exclamation, SystemSounds.Asterisk }[(int)icon / 16].Play();
+        (icon == MessageBoxIcon.Error ? SystemSounds.Hand : SystemSounds.Asterisk).Play();
       }
 
       return MessageBox.Show(text, caption, buttons, icon);
