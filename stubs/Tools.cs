@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Cyotek.ApplicationServices.Commands;
 using Cyotek.ApplicationServices.Windows.Forms;
-using Cyotek.Windows.Forms;
 using Cyotek.Windows.Forms.IndirectUi;
 
 namespace Cyotek.ApplicationServices
@@ -21,8 +20,6 @@ namespace Cyotek.ApplicationServices
 
   public class ThemeManager : IThemeManager
   {
-    private static readonly Color Back = Color.FromArgb(45, 45, 48);
-
     public IList<ITheme> Themes { get; } = new List<ITheme> { new Theme { Name = "Light" }, new Theme { Name = "Dark", IsDark = true } };
 
     public ITheme ActiveTheme
@@ -32,13 +29,13 @@ namespace Cyotek.ApplicationServices
       {
         Form form = (Form)ServiceManager.Current.Application;
         bool dark = value.IsDark;
-        Color back = dark ? Back : Color.Empty, fore = dark ? Color.Gainsboro : SystemColors.ControlText;
+        Color back = dark ? Color.FromArgb(45, 45, 48) : Color.Empty, fore = dark ? Color.Gainsboro : SystemColors.ControlText;
 
         ServiceManager.Current.Settings.Theme = value.Name;
-        foreach (Control c in ApplicationForm.AllControls(form).Append(form).Where(c => dark || c.BackColor == Back))
+        foreach (Control c in ApplicationForm.AllControls(form).Append(form))
         {
           (c.BackColor, c.ForeColor) = (back, fore);
-          // Mono's tool strips keep colours of their own
+          // Mono's tool strips keep their own colours
           if (c is ToolStrip s) (s.BackColor, s.ForeColor, s.RenderMode) = (back, fore, dark ? ToolStripRenderMode.System : ToolStripRenderMode.ManagerRenderMode);
         }
       }
@@ -50,10 +47,9 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
 {
   public static class ToolDialogs
   {
-    /// <summary>Shows the content in a dialog with OK and Cancel.</summary>
     public static DialogResult Show(string title, Control content)
     {
-      using (Dialog dialog = new Dialog { Text = title, ClientSize = new Size(560, 360) })
+      using (Form dialog = new Cyotek.Windows.Forms.Dialog { Text = title, ClientSize = new Size(560, 360) })
       {
         Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK }, cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
 
@@ -99,10 +95,7 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
 
     public override void Execute(CommandSource source)
     {
-      ListBox list = new ListBox();
-
-      list.Items.AddRange(ServicesApplication.Addins.Select(a => a.FullName).DefaultIfEmpty("(none)").ToArray());
-      ToolDialogs.Show("Add-ins", list);
+      ToolDialogs.Show("Add-ins", new ListBox { DataSource = ServicesApplication.Addins.Select(a => a.FullName).DefaultIfEmpty("(none)").ToList() });
     }
   }
 
@@ -112,7 +105,7 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
 
     public override void Execute(CommandSource source)
     {
-      ExternalToolsCollection tools = ServiceManager.Current.GetService<ExternalToolsCollection>();
+      ExternalToolsCollection tools = ServiceManager.Current.Settings.ExternalTools;
       ListBox list = new ListBox { Dock = DockStyle.Left, Width = 160, DisplayMember = "Title" };
       TableLayoutPanel table = new TableLayoutPanel { ColumnCount = 3 };
       Button add = new Button { Text = "&Add" }, remove = new Button { Text = "&Remove" };
@@ -167,7 +160,7 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
           {
             PropertyDescriptor p = TypeDescriptor.GetProperties(settings)[setting.Name];
             object value = p.GetValue(settings);
-            // colours and fonts are edited as text through their type converter
+            // colours and fonts as text
             Control c = setting is BooleanUiSetting ? new CheckBox { Text = setting.Text, AutoSize = true, Checked = (bool)value }
               : setting is IntegerUiSetting i ? new NumericUpDown { Minimum = i.Minimum, Maximum = i.Maximum, Value = Math.Min(i.Maximum, Math.Max(i.Minimum, (int)value)) }
               : (Control)new TextBox { Width = 200, Text = p.Converter.ConvertToInvariantString(value) };

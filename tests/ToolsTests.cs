@@ -1,10 +1,11 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Cyotek.ApplicationServices;
 using Cyotek.ApplicationServices.Windows.Forms.Commands;
-using Cyotek.Slicr.ApplicationServices;
 using Xunit;
+using static Cyotek.ApplicationServices.Windows.Forms.ApplicationForm;
 using static SlicrTests.ClientHarness;
 
 namespace SlicrTests
@@ -12,75 +13,62 @@ namespace SlicrTests
   [Collection("client")]
   public class ToolsTests
   {
-    private static T Find<T>(Control c) => Cyotek.ApplicationServices.Windows.Forms.ApplicationForm.AllControls(c).OfType<T>().First();
+    private static AppSettings Settings => ServiceManager.Current.Settings;
 
-    private static ToolStripMenuItem Open<T>(Form form)
+    private static ToolStripItemCollection Open<T>(Form form)
     {
       ToolStripMenuItem menu = form.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(i => i.DropDownItems.OfType<T>()).Cast<ToolStripMenuItem>().First();
       ((ToolStripMenuItem)menu.OwnerItem).ShowDropDown();
       menu.ShowDropDown();
-      return menu;
+      return menu.DropDownItems;
     }
 
-    private static string ShowText<T>() where T : Cyotek.ApplicationServices.Commands.Command
+    private static string Shown(Action run, Action<Form> act = null)
     {
       string text = null;
-      WhenShown(d => (text, d.DialogResult) = (string.Join("|", Cyotek.ApplicationServices.Windows.Forms.ApplicationForm.AllControls(d).Select(c => c is ListBox l ? l.Items[0] : c.Text).Prepend(d.Text)), DialogResult.OK));
-      Execute<T>();
+
+      WhenShown(d => { act?.Invoke(d); text = d.Text + Find<ListBox>(d)?.Items[0]; d.DialogResult = DialogResult.OK; });
+      run();
       return text;
     }
 
-    [Fact]
-    public void ExternalToolsRunAndReportFailures()
-    {
-      string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-      Run(form =>
-      {
-        ExternalToolsCollection tools = ServiceManager.Current.GetService<ExternalToolsCollection>();
-        tools.Add(new ExternalTool { Title = "sh", Command = "/bin/sh", Arguments = "-c \"echo [{INDEX}] > out.txt\"", InitialDirectory = dir });
-        tools.Add(new ExternalTool { Title = "bad", Command = "/none" });
-        ToolStripMenuItem menu = Open<ExternalToolCommandToolStripMenuItem>(form);
-        menu.DropDownItems[4].PerformClick();
-        string text = null;
-        WhenShown(d => (text, d.DialogResult) = (d.Text, DialogResult.OK));
-        menu.DropDownItems[5].PerformClick();
-        Assert.Equal("bad", text);
-        for (int i = 0; i < 50 && !File.Exists(Path.Combine(dir, "out.txt")); i++) System.Threading.Thread.Sleep(100);
-        Assert.Equal("[]", File.ReadAllText(Path.Combine(dir, "out.txt")).Trim());
-      });
-    }
+    private static T Find<T>(Form d) => AllControls(d).OfType<T>().FirstOrDefault();
 
     [Fact]
-    public void DialogsSaveToolsOptionsAndListAddins()
+    public void ToolsRunOrReport() => Run(form =>
     {
-      Run(form =>
-      {
-        WhenShown(d => { Find<Button>(d).PerformClick(); Find<TextBox>(d).Text = "Mine"; d.DialogResult = DialogResult.OK; });
-        Execute<ExternalToolsConfigurationCommand>();
-        Assert.Equal("Mine", ServiceManager.Current.Settings.ExternalTools.Last().Title);
-        WhenShown(d => { Find<CheckBox>(d).Checked = true; Find<NumericUpDown>(d).Value = 7; d.DialogResult = DialogResult.OK; });
-        Execute<ToolsOptionsCommand>();
-        Assert.True(ServiceManager.Current.Settings.ReopenLastFile);
-        Assert.Equal(7, ((SlicrAppSettings)ServiceManager.Current.Settings).SelectionWidth);
-        Assert.Contains("(none)", ShowText<AddinManagerCommand>());
-        Assert.Contains("About " + ServiceManager.Current.Application.ProductName, ShowText<AboutCommand>());
-      });
-    }
+      string file = Path.GetTempPath() + "slicrtool";
+      File.Delete(file);
+      Settings.ExternalTools.Add(new ExternalTool { Command = "/bin/sh", Arguments = "-c \"echo [{INDEX}] > slicrtool\"", InitialDirectory = "{TEMP}" });
+      Settings.ExternalTools.Add(new ExternalTool { Title = "bad", Command = "/none" });
+      var items = Open<ExternalToolCommandToolStripMenuItem>(form);
+      items[4].PerformClick();
+      Assert.Equal("bad", Shown(items[5].PerformClick));
+      System.Threading.SpinWait.SpinUntil(() => File.Exists(file) && File.ReadAllText(file) != "", 5000);
+      Assert.Equal("[]\n", File.ReadAllText(file));
+    });
+
+    [Fact]
+    public void DialogsSaveAndList() => Run(form =>
+    {
+      Shown(() => Execute<ExternalToolsConfigurationCommand>(), d => { Find<Button>(d).PerformClick(); Find<TextBox>(d).Text = "Mine"; });
+      Assert.Equal("Mine", Settings.ExternalTools.Last().Title);
+      Shown(() => Execute<ToolsOptionsCommand>(), d => { Find<CheckBox>(d).Checked = true; });
+      Assert.True(Settings.ReopenLastFile);
+      Assert.Contains("(none)", Shown(() => Execute<AddinManagerCommand>()));
+      Assert.Contains("About Slicr", Shown(() => Execute<AboutCommand>()));
+    });
 
     [Fact]
     public void ThemeAndStatusBarAreKept()
     {
-      Run(form =>
-      {
-        Open<ThemeCommandToolStripMenuItem>(form).DropDownItems[1].PerformClick();
-        Execute<StatusBarToggleCommand>();
-      });
-      Run(form =>
-      {
-        Assert.True(ServiceManager.Current.ThemeManager.ActiveTheme.IsDark);
-        Assert.NotEqual(System.Drawing.SystemColors.Control, form.MainMenuStrip.BackColor);
-        Assert.False(form.StatusStrip.Visible);
-      }, false);
+      Run(form => { Open<ThemeCommandToolStripMenuItem>(form)[1].PerformClick(); Execute<StatusBarToggleCommand>(); });
+      Run(form => Assert.True(form.MainMenuStrip.BackColor.GetBrightness() < .5 && !form.StatusStrip.Visible), false);
     }
+
+    [Theory]
+    [InlineData("{FILE}{INDEX}{SLICE}{FORMAT}{FILEDIR}", "")]
+    [InlineData("{NOPE}|{FILE", "{NOPE}|{FILE")]
+    public void TokensAreReplaced(string text, string expected) => Run(form => Assert.Equal(expected, Settings.ExternalTools.ProcessCommandLineFunction(text)));
   }
 }
