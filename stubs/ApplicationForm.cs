@@ -224,6 +224,7 @@ namespace Cyotek.ApplicationServices.Windows.Forms
         this.WindowState = settings.WindowState;
       }
 
+      this.AutoScaleMode = AutoScaleMode.None;
       this.Font = settings.Font ?? this.Font;
 
       foreach (IViewer view in ServiceManager.Current.ViewerManager)

@@ -35,8 +35,8 @@ namespace Cyotek.ApplicationServices
         foreach (Control c in ApplicationForm.AllControls(form).Append(form))
         {
           (c.BackColor, c.ForeColor) = (back, fore);
-          // Mono's tool strips keep their own colours
-          if (c is ToolStrip s) (s.BackColor, s.ForeColor, s.RenderMode) = (back, fore, dark ? ToolStripRenderMode.System : ToolStripRenderMode.ManagerRenderMode);
+          // Mono's strips keep own colours
+          if (c is ToolStrip s) (s.BackColor, s.ForeColor, s.RenderMode) = (back, fore, dark ? ToolStripRenderMode.System : ToolStripRenderMode.Professional);
         }
       }
     }
@@ -45,7 +45,7 @@ namespace Cyotek.ApplicationServices
 
 namespace Cyotek.ApplicationServices.Windows.Forms.Commands
 {
-  public static class ToolDialogs
+  public static class Dialogs
   {
     public static DialogResult Show(string title, Control content)
     {
@@ -61,15 +61,10 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
       }
     }
 
-    /// <summary>Refills the menu each time it opens.</summary>
-    public static void FillOnOpening(ToolStripMenuItem menu, Func<IEnumerable<ToolStripItem>> items)
+    public static void Fill(ToolStripMenuItem menu, Func<IEnumerable<ToolStripItem>> items)
     {
       menu.DropDownItems.Add(new ToolStripSeparator());
-      menu.DropDownOpening += (s, e) =>
-      {
-        menu.DropDownItems.Clear();
-        menu.DropDownItems.AddRange(items().ToArray());
-      };
+      menu.DropDownOpening += (s, e) => { menu.DropDownItems.Clear(); menu.DropDownItems.AddRange(items().ToArray()); };
     }
 
     public static T AddRow<T>(TableLayoutPanel table, string text, T control) where T : Control
@@ -95,7 +90,7 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
 
     public override void Execute(CommandSource source)
     {
-      ToolDialogs.Show("Add-ins", new ListBox { DataSource = ServicesApplication.Addins.Select(a => a.FullName).DefaultIfEmpty("(none)").ToList() });
+      Dialogs.Show("Add-ins", new ListBox { DataSource = ServicesApplication.Addins.Select(a => a.FullName).DefaultIfEmpty("(none)").ToList() });
     }
   }
 
@@ -106,18 +101,18 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
     public override void Execute(CommandSource source)
     {
       ExternalToolsCollection tools = ServiceManager.Current.Settings.ExternalTools;
-      ListBox list = new ListBox { Dock = DockStyle.Left, Width = 160, DisplayMember = "Title" };
-      TableLayoutPanel table = new TableLayoutPanel { ColumnCount = 3 };
+      ListBox list = new ListBox { Dock = DockStyle.Left, DisplayMember = "Title" };
+      TableLayoutPanel table = new TableLayoutPanel { ColumnCount = 3, Dock = DockStyle.Fill };
       Button add = new Button { Text = "&Add" }, remove = new Button { Text = "&Remove" };
 
       list.Items.AddRange(tools.Select(t => t.Clone()).ToArray());
       foreach (PropertyDescriptor p in TypeDescriptor.GetProperties(typeof(ExternalTool)))
       {
-        TextBox box = ToolDialogs.AddRow(table, p.Name, new TextBox { Width = 200 });
+        TextBox box = Dialogs.AddRow(table, p.Name, new TextBox { Width = 200 });
         ComboBox tokens = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
 
         tokens.Items.AddRange(p.Name == "Arguments" ? tools.ArgumentVariables : p.Name == "InitialDirectory" ? tools.InitialDirectoryVariables : new string[0]);
-        tokens.Visible = tokens.Items.Count != 0;
+        tokens.Visible = tokens.Items.Count > 0;
         tokens.SelectedIndexChanged += (s, e) => box.SelectedText = (string)tokens.SelectedItem;
         table.Controls.Add(tokens);
         list.SelectedIndexChanged += (s, e) => box.Text = list.SelectedItem == null ? "" : (string)p.GetValue(list.SelectedItem);
@@ -127,7 +122,7 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
       add.Click += (s, e) => list.SelectedIndex = list.Items.Add(new ExternalTool { Title = "New Tool" });
       remove.Click += (s, e) => list.Items.Remove(list.SelectedItem);
       table.Controls.AddRange(new[] { add, remove });
-      if (ToolDialogs.Show("External Tools", new Panel { Controls = { table, list } }) == DialogResult.OK)
+      if (Dialogs.Show("External Tools", new Panel { Controls = { table, list } }) == DialogResult.OK)
       {
         tools.Clear();
         tools.AddRange(list.Items.Cast<ExternalTool>());
@@ -143,7 +138,7 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
     {
       AppSettings settings = ServiceManager.Current.Settings;
       Form form = (Form)Application;
-      List<Action> save = new List<Action>();
+      Action save = null;
       TabControl tabs = new TabControl();
 
       foreach (UiSettingGroupPage page in ServiceManager.Current.GetService<UiSettingGroupPageCollection>())
@@ -153,27 +148,26 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
         tabs.TabPages.Add(new TabPage(page.Text) { Controls = { panel } });
         foreach (UiSettingGroup group in page.Groups)
         {
-          TableLayoutPanel table = new TableLayoutPanel { ColumnCount = 2, AutoSize = true, Location = new Point(6, 20) };
+          TableLayoutPanel table = new TableLayoutPanel { ColumnCount = 2, AutoSize = true, Left = 6, Top = 20 };
 
           panel.Controls.Add(new GroupBox { Text = group.Text, AutoSize = true, Controls = { table } });
           foreach (UiSetting setting in group.Settings)
           {
             PropertyDescriptor p = TypeDescriptor.GetProperties(settings)[setting.Name];
             object value = p.GetValue(settings);
-            // colours and fonts as text
             Control c = setting is BooleanUiSetting ? new CheckBox { Text = setting.Text, AutoSize = true, Checked = (bool)value }
               : setting is IntegerUiSetting i ? new NumericUpDown { Minimum = i.Minimum, Maximum = i.Maximum, Value = Math.Min(i.Maximum, Math.Max(i.Minimum, (int)value)) }
               : (Control)new TextBox { Width = 200, Text = p.Converter.ConvertToInvariantString(value) };
 
-            ToolDialogs.AddRow(table, c is CheckBox ? "" : setting.Text, c);
-            save.Add(() => p.SetValue(settings, c is CheckBox b ? b.Checked : c is NumericUpDown n ? (int)n.Value : p.Converter.IsValid(c.Text) ? p.Converter.ConvertFromInvariantString(c.Text) : value));
+            Dialogs.AddRow(table, c is CheckBox ? "" : setting.Text, c);
+            save += () => p.SetValue(settings, c is CheckBox b ? b.Checked : c is NumericUpDown n ? (int)n.Value : p.Converter.IsValid(c.Text) ? p.Converter.ConvertFromInvariantString(c.Text) : value);
           }
         }
       }
 
-      if (ToolDialogs.Show("Options", tabs) == DialogResult.OK)
+      if (Dialogs.Show("Options", tabs) == DialogResult.OK)
       {
-        save.ForEach(a => a());
+        save?.Invoke();
         form.Font = settings.Font ?? form.Font;
         form.Refresh();
       }
@@ -182,7 +176,7 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
 
   public class ThemeCommandToolStripMenuItem : ToolStripMenuItem
   {
-    public ThemeCommandToolStripMenuItem() => ToolDialogs.FillOnOpening(this, () =>
+    public ThemeCommandToolStripMenuItem() => Dialogs.Fill(this, () =>
     {
       IThemeManager themes = ServiceManager.Current.ThemeManager;
 
@@ -195,7 +189,7 @@ namespace Cyotek.ApplicationServices.Windows.Forms.Commands
     public ExternalToolCommandToolStripMenuItem()
     {
       this.Text = "External &Tools";
-      ToolDialogs.FillOnOpening(this, () => ServiceManager.Current.Settings.ExternalTools.Select(t => new ToolStripMenuItem(t.Title, null, (s, e) => ServiceManager.Current.Settings.ExternalTools.Run(t))));
+      Dialogs.Fill(this, () => ServiceManager.Current.Settings.ExternalTools.Select(t => new ToolStripMenuItem(t.Title, null, (s, e) => ServiceManager.Current.Settings.ExternalTools.Run(t))));
     }
   }
 }

@@ -22,10 +22,7 @@ namespace Cyotek.Windows.Forms
   {
     public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
     {
-      if (ApplicationServices.ServiceManager.Current?.Settings?.PlaySounds == true)
-      {
-        (icon == MessageBoxIcon.Error ? SystemSounds.Hand : SystemSounds.Asterisk).Play();
-      }
+      if (ApplicationServices.ServiceManager.Current?.Settings?.PlaySounds == true) (icon == MessageBoxIcon.Error ? SystemSounds.Hand : SystemSounds.Asterisk).Play();
 
       return MessageBox.Show(text, caption, buttons, icon);
     }
