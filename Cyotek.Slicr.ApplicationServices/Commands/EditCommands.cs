@@ -1,229 +1,227 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Cyotek.ApplicationServices;
 using Cyotek.ApplicationServices.Commands;
+using Cyotek.ApplicationServices.Windows.Forms.Commands;
+using Cyotek.Slicr.ApplicationServices.Views;
 
 namespace Cyotek.Slicr.ApplicationServices.Commands
 {
-  public class ViewProjectEditorCommand : SlicrCommand
+  public class ViewProjectEditorCommand : ViewCommand<ProjectEditorView>
   {
     public ViewProjectEditorCommand() => this.Text = "Project &Editor";
-
-    public override void Execute(CommandSource source)
-    {
-    }
   }
 
-  public class ViewProjectExplorerCommand : SlicrCommand
+  public class ViewProjectExplorerCommand : ViewCommand<ProjectExplorerView>
   {
     public ViewProjectExplorerCommand() => this.Text = "Project E&xplorer";
-
-    public override void Execute(CommandSource source)
-    {
-    }
   }
 
-  public class SelectSegmentToolCommand : SlicrCommand
+  /// <summary>Makes its tool the active one; again, it returns to the Zoom tool.</summary>
+  public abstract class ToolCommand : SlicrCommand
   {
-    public SelectSegmentToolCommand() => this.Text = "&Select";
+    private readonly SegmentEditorTool _tool;
 
-    public override void Execute(CommandSource source)
-    {
-    }
+    protected ToolCommand(string text, SegmentEditorTool tool) => (this.Text, _tool) = (text, tool);
+
+    public override void UpdateState() => this.Checked = App.ActiveTool == _tool;
+
+    public override void Execute(CommandSource source) => App.ActiveTool = App.ActiveTool == _tool ? SegmentEditorTool.Zoom : _tool;
   }
 
-  public class DrawSegmentToolCommand : SlicrCommand
+  public class SelectSegmentToolCommand : ToolCommand
   {
-    public DrawSegmentToolCommand() => this.Text = "Draw &Segment";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public SelectSegmentToolCommand() : base("&Select", SegmentEditorTool.Select) { }
   }
 
-  public class DrawRectangleToolCommand : SlicrCommand
+  public class DrawSegmentToolCommand : ToolCommand
   {
-    public DrawRectangleToolCommand() => this.Text = "Draw &Rectangle";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public DrawSegmentToolCommand() : base("Draw &Segment", SegmentEditorTool.DrawSegment) { }
   }
 
-  public class NudgeUpCommand : SlicrCommand
+  public class DrawRectangleToolCommand : ToolCommand
   {
-    public NudgeUpCommand() => this.Text = "Nudge &Up";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public DrawRectangleToolCommand() : base("Draw &Rectangle", SegmentEditorTool.DrawRectangle) { }
   }
 
-  public class NudgeDownCommand : SlicrCommand
+  /// <summary>Moves or resizes the selected segments by one pixel, within the image.</summary>
+  public abstract class AdjustCommand : SlicrCommand
   {
-    public NudgeDownCommand() => this.Text = "Nudge &Down";
+    private readonly int[] _delta;
 
-    public override void Execute(CommandSource source)
-    {
-    }
+    protected AdjustCommand(string text, params int[] delta) => (this.Text, _delta) = (text, delta);
+
+    public override void UpdateState() => this.Enabled = Project?.Image != null && Editing.Selected(App).Count != 0;
+
+    public override void Execute(CommandSource source) => Editing.Adjust(Project, Editing.Selected(App), _delta[0], _delta[1], _delta[2], _delta[3]);
   }
 
-  public class NudgeLeftCommand : SlicrCommand
+  public class NudgeUpCommand : AdjustCommand
   {
-    public NudgeLeftCommand() => this.Text = "Nudge &Left";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public NudgeUpCommand() : base("Nudge &Up", 0, -1, 0, 0) { }
   }
 
-  public class NudgeRightCommand : SlicrCommand
+  public class NudgeDownCommand : AdjustCommand
   {
-    public NudgeRightCommand() => this.Text = "Nudge &Right";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public NudgeDownCommand() : base("Nudge &Down", 0, 1, 0, 0) { }
   }
 
-  public class IncreaseWidthCommand : SlicrCommand
+  public class NudgeLeftCommand : AdjustCommand
   {
-    public IncreaseWidthCommand() => this.Text = "&Increase Width";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public NudgeLeftCommand() : base("Nudge &Left", -1, 0, 0, 0) { }
   }
 
-  public class DecreaseWidthCommand : SlicrCommand
+  public class NudgeRightCommand : AdjustCommand
   {
-    public DecreaseWidthCommand() => this.Text = "D&ecrease Width";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public NudgeRightCommand() : base("Nudge &Right", 1, 0, 0, 0) { }
   }
 
-  public class IncreaseHeightCommand : SlicrCommand
+  public class IncreaseWidthCommand : AdjustCommand
   {
-    public IncreaseHeightCommand() => this.Text = "Increase &Height";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public IncreaseWidthCommand() : base("&Increase Width", 0, 0, 1, 0) { }
   }
 
-  public class DecreaseHeightCommand : SlicrCommand
+  public class DecreaseWidthCommand : AdjustCommand
   {
-    public DecreaseHeightCommand() => this.Text = "Decrease Hei&ght";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public DecreaseWidthCommand() : base("D&ecrease Width", 0, 0, -1, 0) { }
   }
 
-  public class CombineSegmentsCommand : SlicrCommand
+  public class IncreaseHeightCommand : AdjustCommand
   {
-    public CombineSegmentsCommand() => this.Text = "&Combine Segments";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public IncreaseHeightCommand() : base("Increase &Height", 0, 0, 0, 1) { }
   }
 
-  public class ExpandSegmentsCommand : SlicrCommand
+  public class DecreaseHeightCommand : AdjustCommand
   {
-    public ExpandSegmentsCommand() => this.Text = "E&xpand Segments";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public DecreaseHeightCommand() : base("Decrease Hei&ght", 0, 0, 0, -1) { }
   }
 
+  /// <summary>Acts on the selected slice, or the slice of the selected segment, when it has several segments.</summary>
+  public abstract class SegmentsCommand : SlicrCommand
+  {
+    private readonly Action<SlicrProject, Slice> _action;
+
+    protected SegmentsCommand(string text, Action<SlicrProject, Slice> action) => (this.Text, _action) = (text, action);
+
+    public override void UpdateState() => this.Enabled = Editing.Target(App)?.Segments.Count > 1;
+
+    public override void Execute(CommandSource source) => _action(Project, Editing.Target(App));
+  }
+
+  public class CombineSegmentsCommand : SegmentsCommand
+  {
+    public CombineSegmentsCommand() : base("&Combine Segments", Editing.Combine) { }
+  }
+
+  public class ExpandSegmentsCommand : SegmentsCommand
+  {
+    public ExpandSegmentsCommand() : base("E&xpand Segments", Editing.Expand) { }
+  }
+
+  /// <summary>Deletes the selected segment (and its slice when it was the last) or the selected slice.</summary>
   public class DeleteSelectedItemCommand : SlicrCommand
   {
     public DeleteSelectedItemCommand() => this.Text = "&Delete";
 
+    public override void UpdateState() => this.Enabled = Editing.Target(App) != null;
+
     public override void Execute(CommandSource source)
     {
+      Slice slice = Editing.Target(App);
+      Segment segment = App.SelectedSegment;
+
+      App.SelectedSegment = null;
+      App.SelectedSlice = null;
+
+      if (segment != null && slice.Segments.Count > 1)
+      {
+        slice.Segments.Remove(segment);
+        Project.OnChanged();
+      }
+      else
+      {
+        Project.Slices.Remove(slice);
+      }
     }
   }
 
-  public class SelectedItemPropertiesCommand : SlicrCommand
+  public class SelectedItemPropertiesCommand : ViewCommand<ProjectPropertiesView>
   {
     public SelectedItemPropertiesCommand() => this.Text = "&Properties";
-
-    public override void Execute(CommandSource source)
-    {
-    }
   }
 
+  /// <summary>Excludes the selected slice from export, or includes it again.</summary>
   public class ExcludeSelectedItemCommand : SlicrCommand
   {
     public ExcludeSelectedItemCommand() => this.Text = "&Exclude";
 
+    public override void UpdateState()
+    {
+      Slice slice = Editing.Target(App);
+
+      this.Enabled = slice != null;
+      this.Checked = slice?.Enabled == false;
+    }
+
     public override void Execute(CommandSource source)
     {
+      Slice slice = Editing.Target(App);
+
+      slice.Enabled = !slice.Enabled;
+      Project.OnChanged();
     }
   }
 
-  public class ShowImageCommand : SlicrCommand
+  /// <summary>Flips one bool setting of <see cref="SlicrAppSettings"/> and redraws the editor.</summary>
+  public abstract class SettingToggleCommand : SlicrCommand
   {
-    public ShowImageCommand() => this.Text = "Show &Image";
+    private readonly PropertyInfo _setting;
+
+    protected SettingToggleCommand(string text, string setting) => (this.Text, _setting) = (text, typeof(SlicrAppSettings).GetProperty(setting));
+
+    public override void UpdateState() => this.Checked = (bool)_setting.GetValue(Settings);
 
     public override void Execute(CommandSource source)
     {
+      _setting.SetValue(Settings, !(bool)_setting.GetValue(Settings));
+      this.UpdateState();
+      ServiceManager.Current.ViewerManager.OfType<ProjectEditorView>().First().Invalidate();
     }
   }
 
-  public class ShowSliceIndexesCommand : SlicrCommand
+  public class ShowImageCommand : SettingToggleCommand
   {
-    public ShowSliceIndexesCommand() => this.Text = "Show Slice I&ndexes";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public ShowImageCommand() : base("Show &Image", nameof(SlicrAppSettings.ShowImage)) { }
   }
 
-  public class ShowSliceNamesCommand : SlicrCommand
+  public class ShowSliceIndexesCommand : SettingToggleCommand
   {
-    public ShowSliceNamesCommand() => this.Text = "Show Slice &Names";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public ShowSliceIndexesCommand() : base("Show Slice I&ndexes", nameof(SlicrAppSettings.ShowSliceIndexes)) { }
   }
 
-  public class HighlightSlicesCommand : SlicrCommand
+  public class ShowSliceNamesCommand : SettingToggleCommand
   {
-    public HighlightSlicesCommand() => this.Text = "&Highlight Slices";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public ShowSliceNamesCommand() : base("Show Slice &Names", nameof(SlicrAppSettings.ShowSliceNames)) { }
   }
 
-  public class ShowPixelGridCommand : SlicrCommand
+  public class HighlightSlicesCommand : SettingToggleCommand
   {
-    public ShowPixelGridCommand() => this.Text = "Show &Pixel Grid";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public HighlightSlicesCommand() : base("&Highlight Slices", nameof(SlicrAppSettings.HighlightSlices)) { }
   }
 
-  public class ShowIntersectionsCommand : SlicrCommand
+  public class ShowPixelGridCommand : SettingToggleCommand
   {
-    public ShowIntersectionsCommand() => this.Text = "Show In&tersections";
-
-    public override void Execute(CommandSource source)
-    {
-    }
+    public ShowPixelGridCommand() : base("Show &Pixel Grid", nameof(SlicrAppSettings.ShowPixelGrid)) { }
   }
 
-  public class ShowConnectionsCommand : SlicrCommand
+  public class ShowIntersectionsCommand : SettingToggleCommand
   {
-    public ShowConnectionsCommand() => this.Text = "Show &Connections";
+    public ShowIntersectionsCommand() : base("Show In&tersections", nameof(SlicrAppSettings.ShowIntersections)) { }
+  }
 
-    public override void Execute(CommandSource source)
-    {
-    }
+  public class ShowConnectionsCommand : SettingToggleCommand
+  {
+    public ShowConnectionsCommand() : base("Show &Connections", nameof(SlicrAppSettings.ShowConnections)) { }
   }
 }
