@@ -4,20 +4,17 @@ using System.Linq;
 
 namespace Cyotek.Slicr.ApplicationServices
 {
-  /// <summary>The editing rules shared by the editor, the explorer and the Design commands.</summary>
   public static class Editing
   {
     public static Segment HitTest(SlicrProject project, Point point) => project.Slices.SelectMany(s => s.Segments).LastOrDefault(g => g.Bounds.Contains(point));
 
-    public static Slice SliceOf(SlicrProject project, Segment segment) => project?.Slices.FirstOrDefault(s => s.Segments.Contains(segment));
-
     /// <summary>The selected slice, else the slice of the selected segment.</summary>
-    public static Slice Target(ISlicrApplication app) => app.SelectedSlice ?? SliceOf(app.ActiveProject, app.SelectedSegment);
+    public static Slice Target(ISlicrApplication app) => app.SelectedSlice ?? app.ActiveProject?.Slices.FirstOrDefault(s => s.Segments.Contains(app.SelectedSegment));
 
     /// <summary>The selected segment, else every segment of the selected slice.</summary>
     public static IList<Segment> Selected(ISlicrApplication app) => app.SelectedSegment != null ? new[] { app.SelectedSegment } : app.SelectedSlice?.Segments ?? new List<Segment>();
 
-    /// <summary>Moves and resizes the segments; nothing changes when one would leave the image or vanish.</summary>
+    /// <summary>Moves and resizes; nothing changes when a segment would leave the image or vanish.</summary>
     public static bool Adjust(SlicrProject project, IList<Segment> segments, int dx, int dy, int dw, int dh)
     {
       Rectangle image = new Rectangle(Point.Empty, project.Image.Size);
@@ -37,21 +34,6 @@ namespace Cyotek.Slicr.ApplicationServices
       return valid;
     }
 
-    /// <summary>Adds a segment to the slice, or to a new slice when none is given, and selects it.</summary>
-    public static void Add(ISlicrApplication app, Slice slice, Rectangle bounds)
-    {
-      Segment segment = new Segment { Bounds = bounds };
-
-      if (slice == null)
-      {
-        app.ActiveProject.Slices.Add(slice = new Slice());
-      }
-
-      slice.Segments.Add(segment);
-      app.ActiveProject.OnChanged();
-      app.SelectedSegment = segment;
-    }
-
     public static void Combine(SlicrProject project, Slice slice)
     {
       Rectangle bounds = slice.Bounds;
@@ -61,7 +43,7 @@ namespace Cyotek.Slicr.ApplicationServices
       project.OnChanged();
     }
 
-    /// <summary>Moves every segment after the first into its own slice, placed after the slice in order.</summary>
+    /// <summary>Moves each segment after the first into its own slice, placed after this one.</summary>
     public static void Expand(SlicrProject project, Slice slice)
     {
       foreach (Segment segment in slice.Segments.Skip(1).Reverse().ToList())

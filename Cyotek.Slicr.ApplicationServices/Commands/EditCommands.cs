@@ -8,15 +8,8 @@ using Cyotek.Slicr.ApplicationServices.Views;
 
 namespace Cyotek.Slicr.ApplicationServices.Commands
 {
-  public class ViewProjectEditorCommand : ViewCommand<ProjectEditorView>
-  {
-    public ViewProjectEditorCommand() => this.Text = "Project &Editor";
-  }
-
-  public class ViewProjectExplorerCommand : ViewCommand<ProjectExplorerView>
-  {
-    public ViewProjectExplorerCommand() => this.Text = "Project E&xplorer";
-  }
+  public class ViewProjectEditorCommand : ViewCommand<ProjectEditorView> { public ViewProjectEditorCommand() => this.Text = "Project &Editor"; }
+  public class ViewProjectExplorerCommand : ViewCommand<ProjectExplorerView> { public ViewProjectExplorerCommand() => this.Text = "Project E&xplorer"; }
 
   /// <summary>Makes its tool the active one; again, it returns to the Zoom tool.</summary>
   public abstract class ToolCommand : SlicrCommand
@@ -30,20 +23,9 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
     public override void Execute(CommandSource source) => App.ActiveTool = App.ActiveTool == _tool ? SegmentEditorTool.Zoom : _tool;
   }
 
-  public class SelectSegmentToolCommand : ToolCommand
-  {
-    public SelectSegmentToolCommand() : base("&Select", SegmentEditorTool.Select) { }
-  }
-
-  public class DrawSegmentToolCommand : ToolCommand
-  {
-    public DrawSegmentToolCommand() : base("Draw &Segment", SegmentEditorTool.DrawSegment) { }
-  }
-
-  public class DrawRectangleToolCommand : ToolCommand
-  {
-    public DrawRectangleToolCommand() : base("Draw &Rectangle", SegmentEditorTool.DrawRectangle) { }
-  }
+  public class SelectSegmentToolCommand : ToolCommand { public SelectSegmentToolCommand() : base("&Select", SegmentEditorTool.Select) { } }
+  public class DrawSegmentToolCommand : ToolCommand { public DrawSegmentToolCommand() : base("Draw &Segment", SegmentEditorTool.DrawSegment) { } }
+  public class DrawRectangleToolCommand : ToolCommand { public DrawRectangleToolCommand() : base("Draw &Rectangle", SegmentEditorTool.DrawRectangle) { } }
 
   /// <summary>Moves or resizes the selected segments by one pixel, within the image.</summary>
   public abstract class AdjustCommand : SlicrCommand
@@ -57,47 +39,16 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
     public override void Execute(CommandSource source) => Editing.Adjust(Project, Editing.Selected(App), _delta[0], _delta[1], _delta[2], _delta[3]);
   }
 
-  public class NudgeUpCommand : AdjustCommand
-  {
-    public NudgeUpCommand() : base("Nudge &Up", 0, -1, 0, 0) { }
-  }
+  public class NudgeUpCommand : AdjustCommand { public NudgeUpCommand() : base("Nudge &Up", 0, -1, 0, 0) { } }
+  public class NudgeDownCommand : AdjustCommand { public NudgeDownCommand() : base("Nudge &Down", 0, 1, 0, 0) { } }
+  public class NudgeLeftCommand : AdjustCommand { public NudgeLeftCommand() : base("Nudge &Left", -1, 0, 0, 0) { } }
+  public class NudgeRightCommand : AdjustCommand { public NudgeRightCommand() : base("Nudge &Right", 1, 0, 0, 0) { } }
+  public class IncreaseWidthCommand : AdjustCommand { public IncreaseWidthCommand() : base("&Increase Width", 0, 0, 1, 0) { } }
+  public class DecreaseWidthCommand : AdjustCommand { public DecreaseWidthCommand() : base("D&ecrease Width", 0, 0, -1, 0) { } }
+  public class IncreaseHeightCommand : AdjustCommand { public IncreaseHeightCommand() : base("Increase &Height", 0, 0, 0, 1) { } }
+  public class DecreaseHeightCommand : AdjustCommand { public DecreaseHeightCommand() : base("Decrease Hei&ght", 0, 0, 0, -1) { } }
 
-  public class NudgeDownCommand : AdjustCommand
-  {
-    public NudgeDownCommand() : base("Nudge &Down", 0, 1, 0, 0) { }
-  }
-
-  public class NudgeLeftCommand : AdjustCommand
-  {
-    public NudgeLeftCommand() : base("Nudge &Left", -1, 0, 0, 0) { }
-  }
-
-  public class NudgeRightCommand : AdjustCommand
-  {
-    public NudgeRightCommand() : base("Nudge &Right", 1, 0, 0, 0) { }
-  }
-
-  public class IncreaseWidthCommand : AdjustCommand
-  {
-    public IncreaseWidthCommand() : base("&Increase Width", 0, 0, 1, 0) { }
-  }
-
-  public class DecreaseWidthCommand : AdjustCommand
-  {
-    public DecreaseWidthCommand() : base("D&ecrease Width", 0, 0, -1, 0) { }
-  }
-
-  public class IncreaseHeightCommand : AdjustCommand
-  {
-    public IncreaseHeightCommand() : base("Increase &Height", 0, 0, 0, 1) { }
-  }
-
-  public class DecreaseHeightCommand : AdjustCommand
-  {
-    public DecreaseHeightCommand() : base("Decrease Hei&ght", 0, 0, 0, -1) { }
-  }
-
-  /// <summary>Acts on the selected slice, or the slice of the selected segment, when it has several segments.</summary>
+  /// <summary>Acts on the target slice when it has several segments.</summary>
   public abstract class SegmentsCommand : SlicrCommand
   {
     private readonly Action<SlicrProject, Slice> _action;
@@ -109,15 +60,8 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
     public override void Execute(CommandSource source) => _action(Project, Editing.Target(App));
   }
 
-  public class CombineSegmentsCommand : SegmentsCommand
-  {
-    public CombineSegmentsCommand() : base("&Combine Segments", Editing.Combine) { }
-  }
-
-  public class ExpandSegmentsCommand : SegmentsCommand
-  {
-    public ExpandSegmentsCommand() : base("E&xpand Segments", Editing.Expand) { }
-  }
+  public class CombineSegmentsCommand : SegmentsCommand { public CombineSegmentsCommand() : base("&Combine Segments", Editing.Combine) { } }
+  public class ExpandSegmentsCommand : SegmentsCommand { public ExpandSegmentsCommand() : base("E&xpand Segments", Editing.Expand) { } }
 
   /// <summary>Deletes the selected segment (and its slice when it was the last) or the selected slice.</summary>
   public class DeleteSelectedItemCommand : SlicrCommand
@@ -146,23 +90,14 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
     }
   }
 
-  public class SelectedItemPropertiesCommand : ViewCommand<ProjectPropertiesView>
-  {
-    public SelectedItemPropertiesCommand() => this.Text = "&Properties";
-  }
+  public class SelectedItemPropertiesCommand : ViewCommand<ProjectPropertiesView> { public SelectedItemPropertiesCommand() => this.Text = "&Properties"; }
 
   /// <summary>Excludes the selected slice from export, or includes it again.</summary>
   public class ExcludeSelectedItemCommand : SlicrCommand
   {
     public ExcludeSelectedItemCommand() => this.Text = "&Exclude";
 
-    public override void UpdateState()
-    {
-      Slice slice = Editing.Target(App);
-
-      this.Enabled = slice != null;
-      this.Checked = slice?.Enabled == false;
-    }
+    public override void UpdateState() => this.Enabled = Editing.Target(App) != null;
 
     public override void Execute(CommandSource source)
     {
@@ -173,12 +108,12 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
     }
   }
 
-  /// <summary>Flips one bool setting of <see cref="SlicrAppSettings"/> and redraws the editor.</summary>
+  /// <summary>Flips the bool setting named by the text (less '&amp;' and spaces) and redraws the editor.</summary>
   public abstract class SettingToggleCommand : SlicrCommand
   {
     private readonly PropertyInfo _setting;
 
-    protected SettingToggleCommand(string text, string setting) => (this.Text, _setting) = (text, typeof(SlicrAppSettings).GetProperty(setting));
+    protected SettingToggleCommand(string text) => (this.Text, _setting) = (text, typeof(SlicrAppSettings).GetProperty(text.Replace("&", string.Empty).Replace(" ", string.Empty)));
 
     public override void UpdateState() => this.Checked = (bool)_setting.GetValue(Settings);
 
@@ -190,38 +125,11 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
     }
   }
 
-  public class ShowImageCommand : SettingToggleCommand
-  {
-    public ShowImageCommand() : base("Show &Image", nameof(SlicrAppSettings.ShowImage)) { }
-  }
-
-  public class ShowSliceIndexesCommand : SettingToggleCommand
-  {
-    public ShowSliceIndexesCommand() : base("Show Slice I&ndexes", nameof(SlicrAppSettings.ShowSliceIndexes)) { }
-  }
-
-  public class ShowSliceNamesCommand : SettingToggleCommand
-  {
-    public ShowSliceNamesCommand() : base("Show Slice &Names", nameof(SlicrAppSettings.ShowSliceNames)) { }
-  }
-
-  public class HighlightSlicesCommand : SettingToggleCommand
-  {
-    public HighlightSlicesCommand() : base("&Highlight Slices", nameof(SlicrAppSettings.HighlightSlices)) { }
-  }
-
-  public class ShowPixelGridCommand : SettingToggleCommand
-  {
-    public ShowPixelGridCommand() : base("Show &Pixel Grid", nameof(SlicrAppSettings.ShowPixelGrid)) { }
-  }
-
-  public class ShowIntersectionsCommand : SettingToggleCommand
-  {
-    public ShowIntersectionsCommand() : base("Show In&tersections", nameof(SlicrAppSettings.ShowIntersections)) { }
-  }
-
-  public class ShowConnectionsCommand : SettingToggleCommand
-  {
-    public ShowConnectionsCommand() : base("Show &Connections", nameof(SlicrAppSettings.ShowConnections)) { }
-  }
+  public class ShowImageCommand : SettingToggleCommand { public ShowImageCommand() : base("Show &Image") { } }
+  public class ShowSliceIndexesCommand : SettingToggleCommand { public ShowSliceIndexesCommand() : base("Show Slice I&ndexes") { } }
+  public class ShowSliceNamesCommand : SettingToggleCommand { public ShowSliceNamesCommand() : base("Show Slice &Names") { } }
+  public class HighlightSlicesCommand : SettingToggleCommand { public HighlightSlicesCommand() : base("&Highlight Slices") { } }
+  public class ShowPixelGridCommand : SettingToggleCommand { public ShowPixelGridCommand() : base("Show &Pixel Grid") { } }
+  public class ShowIntersectionsCommand : SettingToggleCommand { public ShowIntersectionsCommand() : base("Show In&tersections") { } }
+  public class ShowConnectionsCommand : SettingToggleCommand { public ShowConnectionsCommand() : base("Show &Connections") { } }
 }

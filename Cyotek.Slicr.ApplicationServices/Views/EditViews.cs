@@ -11,26 +11,17 @@ using Cyotek.Slicr.Ui;
 
 namespace Cyotek.Slicr.ApplicationServices.Views
 {
-  /// <summary>A view that follows the active project's changes and the selection; a new project clears the selection.</summary>
+  /// <summary>Follows the active project's changes and the selection; a new project clears the selection.</summary>
   public abstract class SlicrView : UserControl, IViewer
   {
-    private SlicrProject _project;
-
     protected SlicrView(string text, ViewerType type)
     {
       (this.Name, this.Text, this.Type) = (this.GetType().Name, text, type);
       App.ActiveProjectChanged += (sender, e) =>
       {
-        if (_project != null)
+        if (Project != null)
         {
-          _project.Changed -= this.ProjectChanged;
-        }
-
-        _project = App.ActiveProject;
-
-        if (_project != null)
-        {
-          _project.Changed += this.ProjectChanged;
+          Project.Changed += this.ProjectChanged;
         }
 
         App.SelectedSegment = null;
@@ -54,7 +45,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
     protected abstract void SelectionChanged(object sender, EventArgs e);
   }
 
-  /// <summary>The image at the zoom with the slices' segments, the selection and the View menu's overlays; the tools work here.</summary>
+  /// <summary>The zoomed image with the slices, the selection and the View overlays; the tools work here.</summary>
   public class ProjectEditorView : SlicrView
   {
     private Point? _start;
@@ -67,7 +58,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
 
     private Rectangle ImageBounds => new Rectangle(Point.Empty, Project.Image.Size);
 
-    private Rectangle Drag => Rectangle.Intersect(Rectangle.FromLTRB(Math.Min(_start.Value.X, _end.X), Math.Min(_start.Value.Y, _end.Y), Math.Max(_start.Value.X, _end.X), Math.Max(_start.Value.Y, _end.Y)), this.ImageBounds);
+    private Rectangle Drag => Rectangle.Intersect(Rectangle.Union(new Rectangle(_start.Value, Size.Empty), new Rectangle(_end, Size.Empty)), this.ImageBounds);
 
     private Point ToImage(Point p) => new Point((int)Math.Floor((p.X - this.AutoScrollPosition.X) / this.Zoom), (int)Math.Floor((p.Y - this.AutoScrollPosition.Y) / this.Zoom));
 
@@ -83,10 +74,10 @@ namespace Cyotek.Slicr.ApplicationServices.Views
 
     protected override void SelectionChanged(object sender, EventArgs e)
     {
-      Rectangle? bounds = App.SelectedSegment?.Bounds ?? App.SelectedSlice?.Bounds;
+      Rectangle? r = App.SelectedSegment?.Bounds ?? App.SelectedSlice?.Bounds;
 
-      SetLabel(Strings.StatusCodeLabel_Position, bounds == null ? string.Empty : $"{bounds.Value.X}, {bounds.Value.Y}");
-      SetLabel(Strings.StatusCodeLabel_Size, bounds == null ? string.Empty : $"{bounds.Value.Width} x {bounds.Value.Height}");
+      SetLabel(Strings.StatusCodeLabel_Position, r == null ? string.Empty : $"{r.Value.X}, {r.Value.Y}");
+      SetLabel(Strings.StatusCodeLabel_Size, r == null ? string.Empty : $"{r.Value.Width} x {r.Value.Height}");
       this.Invalidate();
     }
 
@@ -117,13 +108,17 @@ namespace Cyotek.Slicr.ApplicationServices.Views
 
       if (settings.ShowPixelGrid && this.Zoom >= settings.PixelGridThreshold)
       {
+        g.SetClip(Rectangle.Inflate(image, 1, 1));
+
         for (int i = 0; i <= Math.Max(Project.Image.Width, Project.Image.Height); i++)
         {
-          int offset = (int)(i * this.Zoom);
+          Point p = this.ToView(new Rectangle(i, i, 0, 0)).Location;
 
-          g.DrawLine(Pens.DarkGray, image.X + offset, image.Y, image.X + offset, image.Bottom);
-          g.DrawLine(Pens.DarkGray, image.X, image.Y + offset, image.Right, image.Y + offset);
+          g.DrawLine(Pens.DarkGray, p.X, image.Y, p.X, image.Bottom);
+          g.DrawLine(Pens.DarkGray, image.X, p.Y, image.Right, p.Y);
         }
+
+        g.ResetClip();
       }
 
       using (Brush highlight = new SolidBrush(settings.HighlightColor))
@@ -158,7 +153,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
           }
         }
 
-        foreach (Rectangle r in settings.ShowIntersections ? Editing.Intersections(Project) : Enumerable.Empty<Rectangle>())
+        foreach (Rectangle r in settings.ShowIntersections ? Editing.Intersections(Project) : new Rectangle[0])
         {
           g.FillRectangle(overlap, this.ToView(r));
         }
@@ -230,7 +225,17 @@ namespace Cyotek.Slicr.ApplicationServices.Views
 
         if (bounds.Width > 0 && bounds.Height > 0)
         {
-          Editing.Add(App, App.ActiveTool == SegmentEditorTool.DrawSegment ? Editing.Target(App) : null, bounds);
+          Slice slice = App.ActiveTool == SegmentEditorTool.DrawSegment ? Editing.Target(App) : null;
+          Segment segment = new Segment { Bounds = bounds };
+
+          if (slice == null)
+          {
+            Project.Slices.Add(slice = new Slice());
+          }
+
+          slice.Segments.Add(segment);
+          Project.OnChanged();
+          App.SelectedSegment = segment;
         }
 
         this.Invalidate();
@@ -242,7 +247,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
     }
   }
 
-  /// <summary>The tree of output folders, slices and segments; selecting a node selects its slice or segment.</summary>
+  /// <summary>Output folders, slices and segments; selecting a node selects its slice or segment.</summary>
   public class ProjectExplorerView : SlicrView
   {
     private readonly TreeView _tree = new TreeView { Dock = DockStyle.Fill, HideSelection = false };
@@ -262,14 +267,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
 
     private static IEnumerable<TreeNode> All(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => All(n.Nodes).Prepend(n));
 
-    private static TreeNode Add(TreeNodeCollection parent, string text, string image, object tag)
-    {
-      TreeNode node = new TreeNode(text) { ImageKey = image, SelectedImageKey = image, Tag = tag };
-
-      parent.Add(node);
-
-      return node;
-    }
+    private static TreeNode Add(TreeNodeCollection parent, string text, string image, object tag) => parent[parent.Add(new TreeNode(text) { ImageKey = image, SelectedImageKey = image, Tag = tag })];
 
     private void Guard(Action action)
     {
@@ -288,7 +286,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
       _tree.BeginUpdate();
       _tree.Nodes.Clear();
 
-      foreach (IGrouping<string, Slice> folder in Project?.Slices.GroupBy(s => Path.GetDirectoryName(Project.GetOptions(s).FileName ?? "_")) ?? Enumerable.Empty<IGrouping<string, Slice>>())
+      foreach (IGrouping<string, Slice> folder in (Project?.Slices ?? Enumerable.Empty<Slice>()).GroupBy(s => Path.GetDirectoryName(Project.GetOptions(s).FileName ?? "_")))
       {
         TreeNode folderNode = Add(_tree.Nodes, folder.Key == string.Empty ? "." : folder.Key, Images.KeyFolderSmall, null);
 
