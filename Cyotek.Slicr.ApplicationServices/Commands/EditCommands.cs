@@ -108,12 +108,12 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
     }
   }
 
-  /// <summary>Flips the bool setting named by the text (less '&amp;' and spaces) and redraws the editor.</summary>
+  /// <summary>Flips the named bool setting and redraws the editor.</summary>
   public abstract class SettingToggleCommand : SlicrCommand
   {
     private readonly PropertyInfo _setting;
 
-    protected SettingToggleCommand(string text) => (this.Text, _setting) = (text, typeof(SlicrAppSettings).GetProperty(text.Replace("&", string.Empty).Replace(" ", string.Empty)));
+    protected SettingToggleCommand(string text, string setting) => (this.Text, _setting) = (text, typeof(SlicrAppSettings).GetProperty(setting));
 
     public override void UpdateState() => this.Checked = (bool)_setting.GetValue(Settings);
 
@@ -125,11 +125,11 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
     }
   }
 
-  public class ShowImageCommand : SettingToggleCommand { public ShowImageCommand() : base("Show &Image") { } }
-  public class ShowSliceIndexesCommand : SettingToggleCommand { public ShowSliceIndexesCommand() : base("Show Slice I&ndexes") { } }
-  public class ShowSliceNamesCommand : SettingToggleCommand { public ShowSliceNamesCommand() : base("Show Slice &Names") { } }
-  public class HighlightSlicesCommand : SettingToggleCommand { public HighlightSlicesCommand() : base("&Highlight Slices") { } }
-  public class ShowPixelGridCommand : SettingToggleCommand { public ShowPixelGridCommand() : base("Show &Pixel Grid") { } }
-  public class ShowIntersectionsCommand : SettingToggleCommand { public ShowIntersectionsCommand() : base("Show In&tersections") { } }
-  public class ShowConnectionsCommand : SettingToggleCommand { public ShowConnectionsCommand() : base("Show &Connections") { } }
+  public class ShowImageCommand : SettingToggleCommand { public ShowImageCommand() : base("Show &Image", nameof(SlicrAppSettings.ShowImage)) { } }
+  public class ShowSliceIndexesCommand : SettingToggleCommand { public ShowSliceIndexesCommand() : base("Show Slice I&ndexes", nameof(SlicrAppSettings.ShowSliceIndexes)) { } }
+  public class ShowSliceNamesCommand : SettingToggleCommand { public ShowSliceNamesCommand() : base("Show Slice &Names", nameof(SlicrAppSettings.ShowSliceNames)) { } }
+  public class HighlightSlicesCommand : SettingToggleCommand { public HighlightSlicesCommand() : base("&Highlight Slices", nameof(SlicrAppSettings.HighlightSlices)) { } }
+  public class ShowPixelGridCommand : SettingToggleCommand { public ShowPixelGridCommand() : base("Show &Pixel Grid", nameof(SlicrAppSettings.ShowPixelGrid)) { } }
+  public class ShowIntersectionsCommand : SettingToggleCommand { public ShowIntersectionsCommand() : base("Show In&tersections", nameof(SlicrAppSettings.ShowIntersections)) { } }
+  public class ShowConnectionsCommand : SettingToggleCommand { public ShowConnectionsCommand() : base("Show &Connections", nameof(SlicrAppSettings.ShowConnections)) { } }
 }
