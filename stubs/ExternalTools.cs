@@ -1,9 +1,12 @@
 // Stand-in for the maker's external tools support: tool definitions and token replacement.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using System.Xml.Serialization;
+using Cyotek.Windows.Forms;
 
 namespace Cyotek.ApplicationServices
 {
@@ -16,6 +19,8 @@ namespace Cyotek.ApplicationServices
     public string Arguments { get; set; }
 
     public string InitialDirectory { get; set; }
+
+    public ExternalTool Clone() => (ExternalTool)this.MemberwiseClone();
   }
 
   public class ExternalToolsCollection : List<ExternalTool>
@@ -28,6 +33,18 @@ namespace Cyotek.ApplicationServices
 
     [XmlIgnore]
     public Func<string, string> ProcessCommandLineFunction { get; set; }
+
+    public void Run(ExternalTool tool)
+    {
+      try
+      {
+        Process.Start(new ProcessStartInfo(tool.Command, this.ProcessCommandLineFunction(tool.Arguments)) { WorkingDirectory = this.ProcessCommandLineFunction(tool.InitialDirectory), UseShellExecute = false });
+      }
+      catch (Exception ex)
+      {
+        MessageWindow.Show(ex.Message, tool.Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+      }
+    }
 
     public static void AddDefaultVariables(IDictionary<string, string> values)
     {
