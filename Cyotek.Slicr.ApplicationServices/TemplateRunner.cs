@@ -30,7 +30,7 @@ namespace Cyotek.Slicr.ApplicationServices
       TokenHelpers.AddFileFields(values, project.FileName, "FILE");
       project.CustomFields.ForEach(field => values[field.Name] = field.Value);
 
-      foreach (Template template in project.Templates)
+      foreach (Template template in project.Templates.Where(t => !string.IsNullOrEmpty(t.FileName)))
       {
         TemplateEventArgs e = new TemplateEventArgs(template);
         StringBuilder text = new StringBuilder(ExternalToolsCollection.ReplaceFields(values, template.Header));
