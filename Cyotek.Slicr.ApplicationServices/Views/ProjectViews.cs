@@ -5,9 +5,9 @@ using Cyotek.ApplicationServices;
 
 namespace Cyotek.Slicr.ApplicationServices.Views
 {
-  public abstract class SlicrView : UserControl, IViewer
+  public abstract class ProjectPanel : UserControl, IViewer
   {
-    protected SlicrView(string text, ViewerType type)
+    protected ProjectPanel(string text, ViewerType type)
     {
       (this.Name, this.Text, this.Type) = (this.GetType().Name, text, type);
       App.ActiveProjectChanged += (sender, e) => this.Bind();
@@ -22,7 +22,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
     protected abstract void Bind();
   }
 
-  public class TemplateEditorView : SlicrView
+  public class TemplateEditorView : ProjectPanel
   {
     private static readonly string[] _fields = { nameof(Template.Name), nameof(Template.FileName), nameof(Template.Header), nameof(Template.Item), nameof(Template.Footer) };
 
@@ -111,7 +111,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
     }
   }
 
-  public class ProjectPropertiesView : SlicrView
+  public class ProjectPropertiesView : ProjectPanel
   {
     public readonly PropertyGrid Grid = new PropertyGrid { Dock = DockStyle.Fill };
 
@@ -129,7 +129,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
     protected override void Bind() => this.Grid.SelectedObject = (object)App.SelectedSegment ?? (object)App.SelectedSlice ?? Project;
   }
 
-  public class CustomFieldsView : SlicrView
+  public class CustomFieldsView : ProjectPanel
   {
     public readonly DataGridView Grid = new DataGridView { Dock = DockStyle.Fill, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill };
 
@@ -163,7 +163,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
     }
   }
 
-  public class ProjectCommentsView : SlicrView
+  public class ProjectCommentsView : ProjectPanel
   {
     public readonly TextBox Box = new TextBox { Dock = DockStyle.Fill, Multiline = true, ScrollBars = ScrollBars.Vertical, Enabled = false };
 
