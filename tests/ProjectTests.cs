@@ -67,6 +67,10 @@ namespace SlicrTests
         H.Execute<SliceImageCommand>();
         Assert.Equal(Pixel("i.png", 17, 3), Pixel("t3.png", 1, 3));
         Assert.Equal("s1,0,8t1.pngs3,16,8t3.pngs4,24,8t4.pngs5,0,16t5.pngs6,16,16t6.png", File.ReadAllText(_dir + "o.txt").Replace(_dir, ""));
+        File.WriteAllText(_dir + "t3.png", "x");
+        Dialogs(f => f.CancelButton.PerformClick());
+        H.Execute<SliceImageCommand>();
+        Assert.Equal("x", File.ReadAllText(_dir + "t3.png"));
         form.SelectedSlice = project.Slices[3];
         Dialogs(Pick(_dir + "b.bmp"));
         H.Execute<SaveSelectedSliceCommand>();
