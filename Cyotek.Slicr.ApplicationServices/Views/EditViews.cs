@@ -26,7 +26,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
 
         App.SelectedSegment = null;
         App.SelectedSlice = null;
-        this.ProjectChanged(sender, e);
+        this.Bind();
       };
       App.SelectedSegmentChanged += this.SelectionChanged;
       App.SelectedSliceChanged += this.SelectionChanged;
@@ -40,9 +40,15 @@ namespace Cyotek.Slicr.ApplicationServices.Views
 
     protected static SlicrAppSettings Settings => (SlicrAppSettings)ServiceManager.Current.Settings;
 
-    protected abstract void ProjectChanged(object sender, EventArgs e);
+    protected virtual void Bind() => this.ProjectChanged(this, EventArgs.Empty);
 
-    protected abstract void SelectionChanged(object sender, EventArgs e);
+    protected virtual void ProjectChanged(object sender, EventArgs e)
+    {
+    }
+
+    protected virtual void SelectionChanged(object sender, EventArgs e)
+    {
+    }
   }
 
   /// <summary>The zoomed image with the slices, the selection and the View overlays; the tools work here.</summary>

@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
@@ -5,24 +6,7 @@ using Cyotek.ApplicationServices;
 
 namespace Cyotek.Slicr.ApplicationServices.Views
 {
-  public abstract class ProjectPanel : UserControl, IViewer
-  {
-    protected ProjectPanel(string text, ViewerType type)
-    {
-      (this.Name, this.Text, this.Type) = (this.GetType().Name, text, type);
-      App.ActiveProjectChanged += (sender, e) => this.Bind();
-    }
-
-    public ViewerType Type { get; }
-
-    protected static ISlicrApplication App => (ISlicrApplication)ServiceManager.Current.Application;
-
-    protected static SlicrProject Project => App.ActiveProject;
-
-    protected abstract void Bind();
-  }
-
-  public class TemplateEditorView : ProjectPanel
+  public class TemplateEditorView : SlicrView
   {
     private static readonly string[] _fields = { nameof(Template.Name), nameof(Template.FileName), nameof(Template.Header), nameof(Template.Item), nameof(Template.Footer) };
 
@@ -111,7 +95,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
     }
   }
 
-  public class ProjectPropertiesView : ProjectPanel
+  public class ProjectPropertiesView : SlicrView
   {
     public readonly PropertyGrid Grid = new PropertyGrid { Dock = DockStyle.Fill };
 
@@ -122,14 +106,14 @@ namespace Cyotek.Slicr.ApplicationServices.Views
     {
       this.Controls.Add(this.Grid);
       this.Grid.PropertyValueChanged += (sender, e) => Project.OnChanged();
-      App.SelectedSegmentChanged += (sender, e) => this.Bind();
-      App.SelectedSliceChanged += (sender, e) => this.Bind();
     }
+
+    protected override void SelectionChanged(object sender, EventArgs e) => this.Bind();
 
     protected override void Bind() => this.Grid.SelectedObject = (object)App.SelectedSegment ?? (object)App.SelectedSlice ?? Project;
   }
 
-  public class CustomFieldsView : ProjectPanel
+  public class CustomFieldsView : SlicrView
   {
     public readonly DataGridView Grid = new DataGridView { Dock = DockStyle.Fill, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill };
 
@@ -163,7 +147,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
     }
   }
 
-  public class ProjectCommentsView : ProjectPanel
+  public class ProjectCommentsView : SlicrView
   {
     public readonly TextBox Box = new TextBox { Dock = DockStyle.Fill, Multiline = true, ScrollBars = ScrollBars.Vertical, Enabled = false };
 
