@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Xml.Serialization;
@@ -58,6 +59,7 @@ namespace Cyotek.Slicr.ApplicationServices
   {
     public string Name { get; set; }
 
+    [ReadOnly(true)]
     public int Index { get; set; }
 
     public bool Enabled { get; set; } = true;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.IO.Compression;
@@ -44,6 +45,7 @@ namespace Cyotek.Slicr.ApplicationServices
     public string ImageFileName { get; set; }
 
     [XmlIgnore]
+    [Browsable(false)]
     public bool IsDirty { get; set; }
 
     public OutputOptions OutputOptions { get; set; } = new OutputOptions();
@@ -56,7 +58,8 @@ namespace Cyotek.Slicr.ApplicationServices
     {
       try
       {
-        using (XmlReader reader = XmlReader.Create(SlicrProject.Open(fileName)))
+        using (Stream stream = SlicrProject.Open(fileName))
+        using (XmlReader reader = XmlReader.Create(stream))
         {
           return reader.MoveToContent() == XmlNodeType.Element && reader.LocalName == nameof(SlicrProject);
         }
@@ -244,13 +247,19 @@ namespace Cyotek.Slicr.ApplicationServices
       this.FileName = Path.GetFullPath(fileName);
       this.ImageFileName = imageFileName == null ? null : Uri.UnescapeDataString(new Uri(this.FileName).MakeRelativeUri(new Uri(imageFileName)).ToString()).Replace('/', Path.DirectorySeparatorChar);
 
-      using (Stream file = File.Create(this.FileName))
-      using (Stream stream = string.Equals(Path.GetExtension(fileName), SlicrStrings.CompressedExtension, StringComparison.OrdinalIgnoreCase) ? new GZipStream(file, CompressionMode.Compress) : file)
+      try
       {
-        _serializer.Serialize(stream, this);
+        using (Stream file = File.Create(this.FileName))
+        using (Stream stream = string.Equals(Path.GetExtension(fileName), SlicrStrings.CompressedExtension, StringComparison.OrdinalIgnoreCase) ? new GZipStream(file, CompressionMode.Compress) : file)
+        {
+          _serializer.Serialize(stream, this);
+        }
+      }
+      finally
+      {
+        this.ImageFileName = imageFileName;
       }
 
-      this.ImageFileName = imageFileName;
       this.IsDirty = false;
     }
   }

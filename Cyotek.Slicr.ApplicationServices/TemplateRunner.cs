@@ -28,7 +28,7 @@ namespace Cyotek.Slicr.ApplicationServices
       Dictionary<string, string> values = new Dictionary<string, string>();
 
       TokenHelpers.AddFileFields(values, project.FileName, "FILE");
-      project.CustomFields.ForEach(field => values[field.Name] = field.Value);
+      project.CustomFields.Where(field => field.Name != null).ToList().ForEach(field => values[field.Name] = field.Value);
 
       foreach (Template template in project.Templates.Where(t => !string.IsNullOrEmpty(t.FileName)))
       {

@@ -34,8 +34,13 @@ namespace Cyotek.ApplicationServices.Windows.Forms
       Form form = (Form)Activator.CreateInstance(mainFormType);
       ServiceManager.Current.AddService((IApplication)form);
       initialize();
+      System.Windows.Forms.Application.ThreadException -= ShowException;
+      System.Windows.Forms.Application.ThreadException += ShowException;
       System.Windows.Forms.Application.Run(form);
     }
+
+    /// <summary>As Windows Forms does on Windows: an exception of a command or handler is shown and the program goes on.</summary>
+    private static void ShowException(object sender, System.Threading.ThreadExceptionEventArgs e) => Cyotek.Windows.Forms.MessageWindow.Show(e.Exception.Message, ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
   }
 
   public class CommandToolStripContainer : ToolStripContainer
@@ -156,7 +161,12 @@ namespace Cyotek.ApplicationServices.Windows.Forms
 
     bool IApplication.ConfirmCloseFile() => this.ConfirmCloseFile();
 
-    void IApplication.ActivateView(IViewer view) => this.OnViewActivated(view);
+    void IApplication.ActivateView(IViewer view)
+    {
+      // a view in a collapsed panel is shown again: the collapsed splitter can't be double-clicked
+      AllControls(this).OfType<Cyotek.Windows.Forms.SplitContainer>().Where(s => (s.TogglePanel == FixedPanel.Panel1 ? s.Panel1 : s.Panel2).Contains((Control)view)).ToList().ForEach(s => s.IsCollapsed = false);
+      this.OnViewActivated(view);
+    }
 
     bool IApplication.IsViewActive(IViewer view) => this.IsViewActive(view);
 

@@ -241,7 +241,8 @@ namespace Cyotek.ApplicationServices
     public IToolbar Add(string name, string description = null)
     {
       ToolStripPanel panel = _panel();
-      ToolStrip strip = new ToolStrip { Name = name, Text = description ?? name, Stretch = true };
+      // not auto-sized: Mono sizes the panel by the strips' own widths, as if several shared a row
+      ToolStrip strip = new ToolStrip { Name = name, Text = description ?? name, Stretch = true, AutoSize = false };
       panel.Join(strip, panel.Rows.Length);
       return new CommandToolbar(strip);
     }

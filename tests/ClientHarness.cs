@@ -71,7 +71,7 @@ namespace SlicrTests
 
       timer.Tick += (sender, e) =>
       {
-        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+        Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
 
         if (dialog != null)
         {

@@ -68,6 +68,26 @@ namespace SlicrTests
       });
     }
 
+    [Fact]
+    public void OpenedProjectSavesBackRepeatedly()
+    {
+      string project = Path.ChangeExtension(MakeImage(), ".slicrz");
+      SlicrProject saved = new SlicrProject();
+      saved.LoadImage(Path.ChangeExtension(project, ".png"));
+      saved.AutoSlice(8, 8, AutoSliceMode.Replace, AutoSliceBoxMode.Grid, BoxPadding.Empty, Size.Empty, false);
+      saved.Save(project);
+
+      ClientHarness.Run(form =>
+      {
+        ((IApplication)form).OpenFile(project);
+        form.ActiveProject.Slices.RemoveAt(0);
+        ClientHarness.Execute<SaveFileCommand>();
+        form.ActiveProject.Slices.RemoveAt(0);
+        ClientHarness.Execute<SaveFileCommand>();
+        Assert.Equal(new[] { 16, 24, 0, 8, 16, 24 }, SlicrProject.LoadProject(project).Slices.Select(s => s.Bounds.X));
+      });
+    }
+
     [Theory]
     [InlineData(DialogResult.Cancel, false, false)]
     [InlineData(DialogResult.No, true, false)]
@@ -105,7 +125,8 @@ namespace SlicrTests
       {
         Assert.False(form.StatusStrip.Visible);
         Assert.True(Split(form).IsCollapsed);
-        Split(form).IsCollapsed = false;
+        ClientHarness.Execute<Cyotek.Slicr.ApplicationServices.Commands.ViewProjectEditorCommand>();
+        Assert.False(Split(form).IsCollapsed);
         Assert.Equal(200, Split(form).SplitterDistance);
       }, false);
     }

@@ -69,12 +69,14 @@ namespace SlicrTests
         H.Execute<NudgeRightCommand>();
         H.Execute<IncreaseHeightCommand>();
         Assert.Equal(new R(2, 1, 4, 5), form.SelectedSlice.Segments[0].Bounds);
-        H.Execute<ExpandSegmentsCommand>();
-        Assert.False(H.Execute<CombineSegmentsCommand>().Enabled);
+        tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[1];
+        H.Execute<CombineSegmentsCommand>();
+        Assert.Equal((null, form.ActiveProject.Slices[0], new R(2, 1, 9, 10)), (form.SelectedSegment, form.SelectedSlice, form.SelectedSlice.Segments.Single().Bounds));
+        Assert.False(H.Execute<ExpandSegmentsCommand>().Enabled);
         H.Execute<ExcludeSelectedItemCommand>();
         Assert.False(form.SelectedSlice.Enabled);
         H.Execute<DeleteSelectedItemCommand>();
-        Assert.Equal(2, tree.Nodes[0].Nodes.Count);
+        Assert.Single(tree.Nodes[0].Nodes);
         Assert.False(H.Execute<ShowImageCommand>().Checked);
       });
     }

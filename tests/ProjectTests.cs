@@ -58,23 +58,24 @@ namespace SlicrTests
         Dialogs(Tiles(16, true));
         H.Execute<AddSlicesWizardCommand>();
         project.Slices[1].Enabled = false;
-        project.CustomFields.Add(new CustomField { Name = "F", Value = "s" });
+        project.CustomFields.AddRange(new[] { new CustomField { Name = "F", Value = "s" }, new CustomField { Value = "no name" } });
+        (form.ActiveProject, form.ActiveProject) = (null, project);
         H.Execute<ViewTemplateEditorCommand>();
         TemplateEditorView editor = View<TemplateEditorView>(form);
         editor.AddButton.PerformClick();
         (editor.Boxes[1].Text, editor.Boxes[3].Text) = ("o.txt", "{F}{INDEX},{X},{WIDTH}{FILE}");
-        Dialogs(Pick(_dir + "t.png"));
+        Dialogs(Pick(_dir + "t.bmp"));
         H.Execute<SliceImageCommand>();
-        Assert.Equal(Pixel("i.png", 17, 3), Pixel("t3.png", 1, 3));
-        Assert.Equal("s1,0,8t1.pngs3,16,8t3.pngs4,24,8t4.pngs5,0,16t5.pngs6,16,16t6.png", File.ReadAllText(_dir + "o.txt").Replace(_dir, ""));
-        File.WriteAllText(_dir + "t3.png", "x");
+        Assert.Equal(Pixel("i.png", 17, 3), Pixel("t3.bmp", 1, 3));
+        Assert.Equal("s1,0,8t1.bmps3,16,8t3.bmps4,24,8t4.bmps5,0,16t5.bmps6,16,16t6.bmp", File.ReadAllText(_dir + "o.txt").Replace(_dir, ""));
+        File.WriteAllText(_dir + "t3.bmp", "x");
         Dialogs(f => f.CancelButton.PerformClick());
         H.Execute<SliceImageCommand>();
-        Assert.Equal("x", File.ReadAllText(_dir + "t3.png"));
+        Assert.Equal("x", File.ReadAllText(_dir + "t3.bmp"));
         form.SelectedSlice = project.Slices[3];
-        Dialogs(Pick(_dir + "b.bmp"));
+        Dialogs(Pick(_dir + "t3.bmp"), f => f.DialogResult = DialogResult.OK);
         H.Execute<SaveSelectedSliceCommand>();
-        Assert.Equal(Pixel("i.png", 25, 7), Pixel("b.bmp", 1, 7));
+        Assert.Equal(Pixel("i.png", 25, 7), Pixel("t3.bmp", 1, 7));
       });
     }
 
@@ -84,10 +85,11 @@ namespace SlicrTests
       H.Run(form =>
       {
         SlicrProject project = this.New(form);
-        project.CustomFields.Add(new CustomField());
+        project.CustomFields.AddRange(new[] { new CustomField(), new CustomField { Name = "deleted" } });
         project.Templates.Add(new Template());
         (form.ActiveProject, form.ActiveProject) = (null, project);
         View<CustomFieldsView>(form).Grid.Rows[0].Cells[1].Value = "v";
+        View<CustomFieldsView>(form).Grid.Rows.RemoveAt(1);
         View<ProjectCommentsView>(form).Box.Text = "c";
         TemplateEditorView editor = View<TemplateEditorView>(form);
         (editor.List.SelectedIndex, editor.Boxes[2].Text) = (0, "h");
@@ -98,7 +100,7 @@ namespace SlicrTests
         Assert.True(project.IsDirty);
         form.SaveFile(_dir + "p.slicr");
         project = SlicrProject.LoadProject(_dir + "p.slicr");
-        Assert.Equal(("v", "c", "h", "n"), (project.CustomFields[0].Value, project.Comments, project.Templates[0].Header, project.Slices[0].Name));
+        Assert.Equal(("v", "c", "h", "n"), (project.CustomFields.Single().Value, project.Comments, project.Templates[0].Header, project.Slices[0].Name));
       });
     }
   }

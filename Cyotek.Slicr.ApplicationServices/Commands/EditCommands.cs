@@ -48,7 +48,7 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
   public class IncreaseHeightCommand : AdjustCommand { public IncreaseHeightCommand() : base("Increase &Height", 0, 0, 0, 1) { } }
   public class DecreaseHeightCommand : AdjustCommand { public DecreaseHeightCommand() : base("Decrease Hei&ght", 0, 0, 0, -1) { } }
 
-  /// <summary>Acts on the target slice when it has several segments.</summary>
+  /// <summary>Acts on the target slice when it has several segments; the slice is selected after.</summary>
   public abstract class SegmentsCommand : SlicrCommand
   {
     private readonly Action<SlicrProject, Slice> _action;
@@ -57,7 +57,13 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
 
     public override void UpdateState() => this.Enabled = Editing.Target(App)?.Segments.Count > 1;
 
-    public override void Execute(CommandSource source) => _action(Project, Editing.Target(App));
+    public override void Execute(CommandSource source)
+    {
+      Slice slice = Editing.Target(App);
+
+      _action(Project, slice);
+      (App.SelectedSegment, App.SelectedSlice) = (null, slice);
+    }
   }
 
   public class CombineSegmentsCommand : SegmentsCommand { public CombineSegmentsCommand() : base("&Combine Segments", Editing.Combine) { } }

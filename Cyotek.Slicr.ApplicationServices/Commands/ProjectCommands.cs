@@ -38,6 +38,7 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
       if (string.IsNullOrEmpty(Project.OutputOptions.FileName))
       {
         Project.OutputOptions.FileName = SaveSelectedSliceCommand.AskFileName();
+        Project.OutputOptions.ImageFormat = SaveSelectedSliceCommand.GetFormat(Project.OutputOptions.FileName);
         Project.OnChanged();
       }
 
@@ -81,13 +82,26 @@ namespace Cyotek.Slicr.ApplicationServices.Commands
       }
     }
 
+    public static SliceImageFormat GetFormat(string fileName) => FileFormat.GetFormatFromExtension(Path.GetExtension(fileName), SliceImageFormat.Png);
+
+    // the save dialog has asked about overwriting already
     public override void Execute(CommandSource source)
     {
       string fileName = AskFileName();
+      bool overwrite = Project.AlwaysOverwrite;
 
       if (fileName != null)
       {
-        Project.ExportSlice(App.SelectedSlice, new OutputOptions { FileName = fileName, ImageFormat = FileFormat.GetFormatFromExtension(Path.GetExtension(fileName), SliceImageFormat.Png) });
+        Project.AlwaysOverwrite = true;
+
+        try
+        {
+          Project.ExportSlice(App.SelectedSlice, new OutputOptions { FileName = fileName, ImageFormat = GetFormat(fileName) });
+        }
+        finally
+        {
+          Project.AlwaysOverwrite = overwrite;
+        }
       }
     }
   }

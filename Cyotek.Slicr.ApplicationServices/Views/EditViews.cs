@@ -300,7 +300,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
         {
           TreeNode sliceNode = Add(folderNode.Nodes, slice.Name ?? "Slice " + slice.Index, Images.KeySliceSmall, slice);
 
-          sliceNode.ForeColor = slice.Enabled ? _tree.ForeColor : SystemColors.GrayText;
+          sliceNode.ForeColor = slice.Enabled ? Color.Empty : SystemColors.GrayText;
           slice.Segments.ForEach(s => Add(sliceNode.Nodes, $"{s.Bounds.X}, {s.Bounds.Y} ({s.Bounds.Width} x {s.Bounds.Height})", Images.KeySegmentSmall, s));
         }
       }

@@ -126,7 +126,14 @@ namespace Cyotek.Slicr.ApplicationServices.Views
       this.Grid.Columns.Add(nameof(CustomField.Value), nameof(CustomField.Value));
       this.Controls.Add(this.Grid);
       this.Grid.CellValueChanged += (sender, e) => this.Store();
-      this.Grid.UserDeletedRow += (sender, e) => this.Store();
+      // Mono raises RowsRemoved, not UserDeletedRow, and also when it swaps its new row
+      this.Grid.RowsRemoved += (sender, e) =>
+      {
+        if (Project != null && this.Grid.Rows.Cast<DataGridViewRow>().Count(row => !row.IsNewRow) != Project.CustomFields.Count)
+        {
+          this.Store();
+        }
+      };
     }
 
     protected override void Bind()
@@ -139,7 +146,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
 
     private void Store()
     {
-      if (!_loading)
+      if (!_loading && !this.Disposing)
       {
         Project.CustomFields = this.Grid.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow).Select(row => new CustomField { Name = row.Cells[0].Value as string, Value = row.Cells[1].Value as string }).ToList();
         Project.OnChanged();
