@@ -126,10 +126,10 @@ namespace Cyotek.Slicr.ApplicationServices.Views
       this.Grid.Columns.Add(nameof(CustomField.Value), nameof(CustomField.Value));
       this.Controls.Add(this.Grid);
       this.Grid.CellValueChanged += (sender, e) => this.Store();
-      // Mono raises RowsRemoved, not UserDeletedRow, and also when it swaps its new row
+      // Mono raises RowsRemoved, not UserDeletedRow, and also when it swaps its new row or disposes the grid
       this.Grid.RowsRemoved += (sender, e) =>
       {
-        if (Project != null && this.Grid.Rows.Cast<DataGridViewRow>().Count(row => !row.IsNewRow) != Project.CustomFields.Count)
+        if (Project != null && !this.Disposing && this.Grid.Rows.Cast<DataGridViewRow>().Count(row => !row.IsNewRow) != Project.CustomFields.Count)
         {
           this.Store();
         }
@@ -146,7 +146,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
 
     private void Store()
     {
-      if (!_loading && !this.Disposing)
+      if (!_loading)
       {
         Project.CustomFields = this.Grid.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow).Select(row => new CustomField { Name = row.Cells[0].Value as string, Value = row.Cells[1].Value as string }).ToList();
         Project.OnChanged();
