@@ -88,8 +88,13 @@ namespace SlicrTests
         project.CustomFields.AddRange(new[] { new CustomField(), new CustomField { Name = "deleted" } });
         project.Templates.Add(new Template());
         (form.ActiveProject, form.ActiveProject) = (null, project);
-        View<CustomFieldsView>(form).Grid.Rows[0].Cells[1].Value = "v";
-        View<CustomFieldsView>(form).Grid.Rows.RemoveAt(1);
+        DataGridView fields = View<CustomFieldsView>(form).Grid;
+        fields.Rows[0].Cells[1].Value = "v";
+        fields.Rows.RemoveAt(1);
+        fields.CurrentCell = fields.Rows[1].Cells[0];
+        fields.BeginEdit(false);
+        fields.EditingControl.Text = "typed";
+        fields.EndEdit();
         View<ProjectCommentsView>(form).Box.Text = "c";
         TemplateEditorView editor = View<TemplateEditorView>(form);
         (editor.List.SelectedIndex, editor.Boxes[2].Text) = (0, "h");
@@ -100,7 +105,7 @@ namespace SlicrTests
         Assert.True(project.IsDirty);
         form.SaveFile(_dir + "p.slicr");
         project = SlicrProject.LoadProject(_dir + "p.slicr");
-        Assert.Equal(("v", "c", "h", "n"), (project.CustomFields.Single().Value, project.Comments, project.Templates[0].Header, project.Slices[0].Name));
+        Assert.Equal(("v", "typed", "c", "h", "n"), (project.CustomFields[0].Value, project.CustomFields[1].Name, project.Comments, project.Templates[0].Header, project.Slices[0].Name));
       });
     }
   }

@@ -99,13 +99,28 @@ namespace Cyotek.Slicr.ApplicationServices.Views
   {
     public readonly PropertyGrid Grid = new PropertyGrid { Dock = DockStyle.Fill };
 
+    private bool _editing;
+
     static ProjectPropertiesView() => TypeDescriptor.AddAttributes(typeof(OutputOptions), new TypeConverterAttribute(typeof(ExpandableObjectConverter)));
 
     public ProjectPropertiesView()
       : base("Properties", ViewerType.Explorer)
     {
       this.Controls.Add(this.Grid);
-      this.Grid.PropertyValueChanged += (sender, e) => Project.OnChanged();
+      this.Grid.PropertyValueChanged += (sender, e) =>
+      {
+        _editing = true;
+        Project.OnChanged();
+        _editing = false;
+      };
+    }
+
+    protected override void ProjectChanged(object sender, EventArgs e)
+    {
+      if (!_editing)
+      {
+        this.Grid.Refresh();
+      }
     }
 
     protected override void SelectionChanged(object sender, EventArgs e) => this.Bind();
@@ -126,6 +141,7 @@ namespace Cyotek.Slicr.ApplicationServices.Views
       this.Grid.Columns.Add(nameof(CustomField.Value), nameof(CustomField.Value));
       this.Controls.Add(this.Grid);
       this.Grid.CellValueChanged += (sender, e) => this.Store();
+      this.Grid.UserAddedRow += (sender, e) => this.Store();
       // Mono raises RowsRemoved, not UserDeletedRow, and also when it swaps its new row or disposes the grid
       this.Grid.RowsRemoved += (sender, e) =>
       {
