@@ -81,6 +81,18 @@ namespace SlicrTests
     }
 
     [Fact]
+    public void SlicesProjectInItsOwnFormatsIntoANewFolder()
+    {
+      SlicrProject project = new SlicrProject();
+      project.LoadImage("sheet.png");
+      project.AutoSlice(20, 20, AutoSliceMode.Replace, AutoSliceBoxMode.Grid, BoxPadding.Empty, Size.Empty, false);
+      project.Slices[1].OutputOptions.ImageFormat = SliceImageFormat.Gif;
+      project.Save("p.slicr");
+      Assert.Equal(0, Run("", "p.slicr new/c.png").Code);
+      Assert.Equal(new[] { "c1.png", "c2.gif" }, Directory.GetFiles("new").Select(Path.GetFileName).OrderBy(f => f));
+    }
+
+    [Fact]
     public void PromptsBeforeOverwriting()
     {
       string args = "sheet.png out/t.png --mode=replace --width=10 --height=10";
@@ -118,10 +130,12 @@ namespace SlicrTests
     [InlineData(2, "missing.png @")]
     [InlineData(3, "args.txt @")]
     [InlineData(5, "empty.png @ --skipempty")]
+    [InlineData(6, "sheet.png @")]
     public void ReportsErrors(int code, string args)
     {
       File.WriteAllText("args.txt", "x");
       new Bitmap(8, 8).Save("empty.png");
+      Directory.CreateDirectory("out/t2.png");
       (int Code, string Text) result = Run("", args.Replace("@", "out/t.png --mode=replace --width=8 --height=8"));
       Assert.Equal(code, result.Code);
       Assert.NotEmpty(result.Text);

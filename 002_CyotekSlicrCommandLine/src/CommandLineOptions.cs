@@ -58,7 +58,7 @@ namespace Cyotek.Slicr.CommandLine
     {
       this._consoleRunner = consoleRunner;
       // Starts as a failure status so that any early return before Run reaches its end leaves a
-      // non-success code; only a complete Run sets Success.
+      // non-success code; only a Run that reaches the slices sets Success.
       this._exitCode = ExitCode.InvalidParameter;
       this._errorMessages = new List<string>();
       this.Project = new SlicrProject {Comments = string.Format(Resources.AppDescription, Environment.CommandLine)};
@@ -272,7 +272,7 @@ namespace Cyotek.Slicr.CommandLine
       }
       else
       {
-        this._outputSliceImageFormat = SliceImageFormat.Png;
+        this._outputSliceImageFormat = SliceImageFormat.Unknown;
       }
 
       // slice auto generation
@@ -461,6 +461,9 @@ namespace Cyotek.Slicr.CommandLine
           return;
         }
 
+        // A slice that fails to export sets a failure status over this one.
+        this._exitCode = ExitCode.Success;
+
         foreach (Slice slice in this._project.Slices.Where(x => x.Enabled))
         {
           this.ProcessSlice(slice);
@@ -480,8 +483,6 @@ namespace Cyotek.Slicr.CommandLine
 
           this._project.Save(this._outputFileName);
         }
-
-        this._exitCode = ExitCode.Success;
       }
       catch (Exception ex)
       {
@@ -520,10 +521,13 @@ namespace Cyotek.Slicr.CommandLine
 
       this._consoleRunner.Write(Resources.OutputPreparingSlice + sliceName + Resources.OutputEllipsis);
 
+      System.IO.Directory.CreateDirectory(sliceDirectory);
+
       if (!this.ValidateSliceDirectory(sliceDirectory))
       {
         this._consoleRunner.WriteError(Resources.OutputExportError);
         this._consoleRunner.WriteWarning(string.Format(Resources.OutputNoCreateSlice, sliceDirectory));
+        this._exitCode = ExitCode.Exception;
         return;
       }
 
@@ -548,6 +552,7 @@ namespace Cyotek.Slicr.CommandLine
         {
           this._consoleRunner.WriteError(Resources.OutputExportError);
           this._consoleRunner.WriteWarning(Resources.OutputReason + ex.GetBaseException().Message);
+          this._exitCode = ExitCode.Exception;
         }
       }
       else
@@ -610,8 +615,7 @@ namespace Cyotek.Slicr.CommandLine
 
       hasMakeChangesRight = false;
       cannotDelete = false;
-      // Directory.GetAccessControl throws if the directory does not exist; that exception is not
-      // caught here and reaches the catch in Run.
+      // ProcessSlice creates the directory first, as Directory.GetAccessControl throws for a missing one.
       ds = Directory.GetAccessControl(path);
 
       if (ds != null)
