@@ -128,6 +128,7 @@ namespace SlicrTests
     [InlineData(1, "sheet.png out/t.png --mode=replace --width=8")]
     [InlineData(1, "sheet.png out/t.png")]
     [InlineData(2, "missing.png @")]
+    [InlineData(2, "--response=missing.txt")]
     [InlineData(3, "args.txt @")]
     [InlineData(5, "empty.png @ --skipempty")]
     [InlineData(6, "sheet.png @")]

@@ -192,7 +192,15 @@ namespace Cyotek.Slicr.CommandLine
         // A relative response file path is resolved against the current directory; its arguments
         // are loaded before any other option is read.
         path = Path.Combine(Environment.CurrentDirectory, arguments.GetString(OptionNames.ResponseFile));
-        arguments.LoadArguments(File.ReadAllText(path));
+
+        if (File.Exists(path))
+        {
+          arguments.LoadArguments(File.ReadAllText(path));
+        }
+        else
+        {
+          this.AddError(Resources.OutputNoResponseFile, ExitCode.FileNotFound);
+        }
       }
 
       // source for the app

@@ -21,6 +21,7 @@ namespace Cyotek.Slicr.CommandLine
     public const string OutputInvalidWidth = "Invalid or missing --width.";
     public const string OutputNoCreateSlice = "Cannot write to directory {0}.";
     public const string OutputNoInputSpecified = "The source file was not found.";
+    public const string OutputNoResponseFile = "The response file was not found.";
     public const string OutputNoValidOptions = "There are no slices to export.";
     public const string OutputPreparingSlice = "Exporting ";
     public const string OutputProjectLoad = "The source file is not a valid project.";
