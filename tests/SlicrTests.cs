@@ -88,8 +88,9 @@ namespace SlicrTests
       project.AutoSlice(20, 20, AutoSliceMode.Replace, AutoSliceBoxMode.Grid, BoxPadding.Empty, Size.Empty, false);
       project.Slices[1].OutputOptions.ImageFormat = SliceImageFormat.Gif;
       project.Save("p.slicr");
-      Assert.Equal(0, Run("", "p.slicr new/c.png").Code);
-      Assert.Equal(new[] { "c1.png", "c2.gif" }, Directory.GetFiles("new").Select(Path.GetFileName).OrderBy(f => f));
+      Directory.Delete("out");
+      Assert.Equal(0, Run("", "p.slicr out/c.png").Code);
+      Assert.Equal(new[] { "c1.png", "c2.gif" }, Files("*"));
     }
 
     [Fact]
